@@ -144,7 +144,7 @@ namespace GALSATOR.ET.UM.UM001
                 }
                 else
                 {
-                    e.Graphics.DrawImage(UtilLib.CropToCircle(node.imgPhoto), new Rectangle(e.Node.Bounds.Location + new Size(PicRect.Location), PicRect.Size));
+                    e.Graphics.DrawImage(CropToCircle(node.imgPhoto), new Rectangle(e.Node.Bounds.Location + new Size(PicRect.Location), PicRect.Size));
                 }
 
 

@@ -1,0 +1,22 @@
+using GALSATOR.ET.UM.UM001.Data;
+using System.Collections.Generic;
+
+namespace GALSATOR.ET.UM.UM001.Protocol
+{
+    // SKELETON: members only, so that the project builds; its owner replaces it.
+    class MsgS2CCallResponse
+    {
+        private string msg;
+        public MessageInfo message;
+
+        public MsgS2CCallResponse(string msg)
+        {
+            this.msg = msg;
+        }
+
+        public bool process()
+        {
+            return false;
+        }
+    }
+}
