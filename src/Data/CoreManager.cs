@@ -1101,10 +1101,20 @@ namespace GALSATOR.ET.UM.UM001.Data
 
         private void uploadCompleteCallbackUM(IntPtr resultUrl, IntPtr chatroomid, IntPtr messageid)
         {
+            string chatRoomId = UtilCore.GetIntPtrtoString(chatroomid);
+            if (_ChatRoomTarget.ContainsKey(chatRoomId))
+            {
+                ((FrmTalk)(object)_ChatRoomTarget[chatRoomId]).uploadComplete(UtilCore.GetIntPtrtoString(resultUrl), UtilCore.GetIntPtrtoString(messageid));
+            }
         }
 
         private void downloadCompleteCallbackUM(char isSucceeded, IntPtr chatroomid, IntPtr messageid)
         {
+            string chatRoomId = UtilCore.GetIntPtrtoString(chatroomid);
+            if (_ChatRoomTarget.ContainsKey(chatRoomId))
+            {
+                ((FrmTalk)(object)_ChatRoomTarget[chatRoomId]).downloadComplete(isSucceeded == '1', UtilCore.GetIntPtrtoString(messageid));
+            }
         }
 
         #endregion
@@ -1575,6 +1585,7 @@ namespace GALSATOR.ET.UM.UM001.Data
 
         public void allPresenceRequest()
         {
+            KmxSendAllPresence();
         }
 
         public void exportChatRoomRequest(string chatRoomID)

@@ -342,9 +342,7 @@ namespace GALSATOR.ET.UM.UM001.Data
         }
         public void deleteGroupInUser(long groupId)
         {
-            // Deletes from the group table, using column names taken from the user table
-            // definition; the statement works only if those names match the group table's columns.
-            string query = "DELETE FROM " + DatabaseColumn.TMyListGroup.TABLE_NAME + " where " +
+            string query = "DELETE FROM " + DatabaseColumn.TMyListUser.TABLE_NAME + " where " +
                             DatabaseColumn.TMyListUser.group_Id + " = " + groupId + " and " +
                             DatabaseColumn.TMyListUser.ownerId + " = '" + escapeSql(userName) + "'";
             DataBaseManager.getInstance().sqlCommandExecute(query);

@@ -1,22 +1,41 @@
-using GALSATOR.ET.UM.UM001.Data;
-using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+using System;
 
 namespace GALSATOR.ET.UM.UM001.Protocol
 {
-    // SKELETON: members only, so that the project builds; its owner replaces it.
+    /// <summary>
+    /// Parses the reply to an export: the room and the full path of the text file the server
+    /// wrote. Both stay null on a non-zero rst.
+    /// </summary>
     class MsgS2CExportChatRoomResponse
     {
-        private string msg;
-        
+        private String msg;
 
-        public MsgS2CExportChatRoomResponse(string msg)
+        public string ci, fn;
+
+        public MsgS2CExportChatRoomResponse(String msg)
         {
             this.msg = msg;
         }
 
         public void process()
         {
-            
+            /*
+            ci=채팅방ID
+            fn=대화내역 파일 경로
+            */
+            JObject jsonObject = JObject.Parse(msg);
+
+            // result
+            int rst = int.Parse(((JValue)jsonObject["result"]["rst"]).ToString());
+            if (rst != 0)
+            {
+                return;
+            }
+
+            // data json
+            ci = ((JValue)jsonObject["data"]["ci"]).ToString();
+            fn = ((JValue)jsonObject["data"]["fn"]).ToString();
         }
     }
 }

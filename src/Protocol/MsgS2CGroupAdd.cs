@@ -1,22 +1,62 @@
 using GALSATOR.ET.UM.UM001.Data;
-using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 
 namespace GALSATOR.ET.UM.UM001.Protocol
 {
-    // SKELETON: members only, so that the project builds; its owner replaces it.
+    /// <summary>
+    /// Handles the reply to a group this client added; the group is stored only when rst is 0,
+    /// otherwise getGroupId returns 0.
+    /// </summary>
     class MsgS2CGroupAdd
     {
         private string msg;
-        public int rst; public long getGroupId() { return 0; }
+        private string gnm, ud;
+        private long gid;
+        public int rst, st;
+        public MyListManager _myListManager;
 
         public MsgS2CGroupAdd(string msg, MyListManager _myListManager)
         {
             this.msg = msg;
+            this._myListManager = _myListManager;
+        }
+
+        public long getGroupId()
+        {
+            return gid;
         }
 
         public void process()
         {
-            
+            /*
+            gid=그룹ID
+            gnm=그룹명
+            st=삭제여부
+            ud=수정일시
+            */
+            JObject jo = JObject.Parse(msg);
+
+            // result
+            rst = int.Parse(((JValue)jo["result"]["rst"]).ToString());
+            if (rst != 0)
+            {
+                return;
+            }
+
+            // data json
+            gid = long.Parse(((JValue)jo["data"]["gid"]).ToString());
+            gnm = ((JValue)jo["data"]["gnm"]).ToString();
+            st = int.Parse(((JValue)jo["data"]["st"]).ToString());
+            ud = ((JValue)jo["data"]["ud"]).ToString();
+
+            MyListData myListData = new MyListData();
+            myListData.group_Id = gid;
+            myListData.group_Name = gnm;
+            myListData.isDelete = st;
+            myListData.updateDate = ud;
+            myListData.isGroup = 1;
+            //DB에 저장.
+            _myListManager.addGroup(myListData);
         }
     }
 }
