@@ -11,8 +11,8 @@ out=tests/UM001.Tests/bin/Debug/net48
 stubs/build-native.sh src/bin/Debug/net48
 stubs/build-native.sh "$out"
 cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/* "$out/"
-# The tests start their own stand-in server on the fixed ports: stop one left running.
-pkill -f UM001Server.dll || true
+# The tests start their own stand-in server on the fixed ports: stop one left running on them.
+fuser -k -TERM 7100/tcp 443/tcp >/dev/null 2>&1 || true
 rm -f "$out"/RenvaZoDBV1.sqlite*
 set +e
 (cd "$out" && xvfb-run -a -s "-screen 0 1280x1024x24" mono xunit.console.exe UM001.Tests.dll -noappdomain -parallel none "$@") | tee /tmp/um001-test.log

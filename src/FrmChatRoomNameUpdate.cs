@@ -12,6 +12,7 @@ namespace GALSATOR.ET.UM.UM001
     {
         private CoreManager core;
         private string chatRoomId;
+        private string newName;
 
         public FrmChatRoomNameUpdate(CoreManager core, string chatRoomId, string currentName)
         {
@@ -34,6 +35,14 @@ namespace GALSATOR.ET.UM.UM001
             }
             if (rst == 0)
             {
+                // CoreManager retitles only rooms in its list; a room made just now is not there yet.
+                Form talk;
+                if (core._ChatRoomTarget.TryGetValue(chatRoomId, out talk))
+                {
+                    ((FrmTalk)talk).isNameChange = 1;
+                    ((FrmTalk)talk).titleName = newName;
+                    ((FrmTalk)talk).setTitle();
+                }
                 Close();
             }
             else
@@ -52,6 +61,7 @@ namespace GALSATOR.ET.UM.UM001
             }
             // CoreManager clears the field after each answer, so set it again for a retry.
             core.mFrmChatRoomNameUpdate = this;
+            newName = name;
             core.chatroomNameUpdateRequest(chatRoomId, name);
         }
 

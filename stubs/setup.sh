@@ -3,7 +3,7 @@
 # certificate trusted system-wide (and so by Mono), and the hosts line for the server names.
 set -e
 SUDO=""; [ "$(id -u)" = 0 ] || SUDO=sudo
-PKGS="mono-complete ca-certificates-mono xvfb gcc libx11-dev libxss-dev openssl fonts-nanum xdotool imagemagick x11-utils rsync"
+PKGS="mono-complete ca-certificates-mono xvfb gcc libx11-dev libxss-dev openssl fonts-nanum xdotool imagemagick x11-utils rsync psmisc"
 missing=""
 for p in $PKGS; do dpkg -s "$p" >/dev/null 2>&1 || missing="$missing $p"; done
 if [ -n "$missing" ]; then

@@ -1,4 +1,5 @@
 using GALSATOR.ET.UM.UM001.Callback;
+using GALSATOR.ET.UM.UM001.Chat;
 using System.Windows.Forms;
 
 namespace GALSATOR.ET.UM.UM001.Data

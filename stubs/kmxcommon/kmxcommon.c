@@ -2,7 +2,7 @@
  * Stand-in for kmxcommon.dll, the product's native messaging client library (P/Invoked by
  * src/Data/CoreManager.cs). Built as an ELF shared object named kmxcommon.dll next to the exe.
  * It talks to the stand-in server (stubs/server) over TCP (KMX_SERVER=host:port, default
- * 127.0.0.1:7100) with the line protocol of the team contract: each call goes out as one JSON
+ * 127.0.0.1:7100) with a line protocol (README, "Line protocol"): each call goes out as one JSON
  * line {"fn":...,"args":[...]}; one reader thread parses the server's lines (LOGIN, LOGOUT,
  * EVENT, UPLOADED, DLCHUNK, DOWNLOADED) and calls the registered callbacks from that thread.
  * Handled here: initialize/release, callbacks, connection state, audio length and play, file
@@ -83,7 +83,7 @@ static void head(Buf *b, S fn, S kinds, va_list ap)
     {
         if (k != kinds) PUTS(b, ",");
         if (*k == 's') putJsonString(b, va_arg(ap, S));
-        else if (*k == 'b') PUTS(b, va_arg(ap, int) ? "true" : "false");
+        else if (*k == 'b') { int v = va_arg(ap, int); PUTS(b, v ? "true" : "false"); }
         else { snprintf(num, sizeof num, "%d", va_arg(ap, int)); PUTS(b, num); }
     }
     PUTS(b, "]");

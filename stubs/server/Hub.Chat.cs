@@ -7,8 +7,7 @@ public partial class Hub
 {
     readonly Dictionary<(string smi, string user), DateTime> readTimes = new();
 
-    /// <summary>The room's members; a saved-box room ("ifm" + owner) not stored as a Room has its owner.</summary>
-    List<string> RoomMembers(string ci) => Rooms.TryGetValue(ci, out var r) ? r.Members : ci.StartsWith("ifm") ? new() { ci[3..] } : new();
+    List<string> RoomMembers(string ci) => Rooms.TryGetValue(ci, out var r) ? r.Members : new();
 
     /// <summary>Members other than user; user alone for a room with only them.</summary>
     static List<string> RoomOthers(Room r, string user) => r.Members.Count > 1 ? r.Members.Where(u => u != user).ToList() : r.Members;

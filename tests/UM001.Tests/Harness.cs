@@ -6,7 +6,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
+using GALSATOR.ET.UM.UM001;
+using GALSATOR.ET.UM.UM001.Data;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -67,15 +70,15 @@ namespace UM001.Tests
     /// <summary>One STA thread runs the WinForms message loop for every form the tests open.</summary>
     public static class Ui
     {
-        private static readonly Form host = start();
+        private static readonly Control host = start();
 
-        private static Form start()
+        private static Control start()
         {
-            Form form = null;
+            Control form = null;
             ManualResetEvent ready = new ManualResetEvent(false);
             Thread thread = new Thread(() =>
             {
-                form = new Form();
+                form = new Control();
                 IntPtr handle = form.Handle;
                 ready.Set();
                 Application.Run();
@@ -149,5 +152,61 @@ namespace UM001.Tests
         }
 
         public void Dispose() { tcp.Close(); }
+    }
+
+    /// <summary>
+    /// The program as a user runs it: the Login form (which makes the one CoreManager), signed in
+    /// through its own fields and button.
+    /// </summary>
+    public static class Client
+    {
+        public static Login Login;
+        public static CoreManager Core;
+
+        public static FrmMain Main { get { return Ui.Find<FrmMain>(); } }
+
+        /// <summary>Types the id and password into the Login form and presses its button.</summary>
+        public static void Start(string user, string password)
+        {
+            Close();
+            Ui.Run(() =>
+            {
+                Login = new Login();
+                Login.Show();
+                Field<TextBox>(Login, "txtId").Text = user;
+                Field<TextBox>(Login, "txtPassword").Text = password;
+                Field<Button>(Login, "btnLogin").PerformClick();
+            });
+            Core = Field<CoreManager>(Login, "core");
+        }
+
+        /// <summary>Signs in and waits for the main window.</summary>
+        public static FrmMain SignIn(string user, string password)
+        {
+            Start(user, password);
+            Wait.Until(() => Main != null && Ui.Run(() => Main.Visible), 20000);
+            return Main;
+        }
+
+        public static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        /// <summary>Logs out as the main window's button does and closes what is left.</summary>
+        public static void Close()
+        {
+            if (Login == null) return;
+            Ui.Run(() =>
+            {
+                FrmMain main = Application.OpenForms.OfType<FrmMain>().FirstOrDefault();
+                if (main != null) main.logout();
+                else Core.logout();
+            });
+            Wait.Until(() => Main == null);
+            Ui.Run(() => { foreach (Form form in Application.OpenForms.Cast<Form>().ToList()) form.Close(); });
+            Login = null;
+            Core = null;
+        }
     }
 }

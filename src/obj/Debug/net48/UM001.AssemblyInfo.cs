@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("UM001")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+bdde1045a3cd21a1562b269ef9c64b3ad1ba6979")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+c7442da1615655ae4a8be542d5cab429d6bf46fa")]
 [assembly: System.Reflection.AssemblyProductAttribute("UM001")]
 [assembly: System.Reflection.AssemblyTitleAttribute("UM001")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
