@@ -11,7 +11,7 @@ dotnet build stubs/server/Server.csproj -nologo -v q | grep -E "error|rror\(s\)"
 stubs/build-native.sh src/bin/Debug/net48
 if ! (exec 3<>/dev/tcp/127.0.0.1/7100) 2>/dev/null; then
     nohup dotnet stubs/server/bin/Debug/net10.0/UM001Server.dll > /tmp/um001-server.log 2>&1 &
-    for i in $(seq 1 100); do (exec 3<>/dev/tcp/127.0.0.1/7100) 2>/dev/null && break; sleep 0.2; done
+    for i in $(seq 1 100); do (exec 3<>/dev/tcp/127.0.0.1/443) 2>/dev/null && break; sleep 0.2; done
 fi
 work=$(mkdir -p "${1:-$root/run/user1}" && cd "${1:-$root/run/user1}" && pwd)
 rsync -a --exclude UM001.exe.config src/bin/Debug/net48/ "$work/"

@@ -85,6 +85,7 @@ namespace GALSATOR.ET.UM.UM001
             }
             data.statusMsg = chStatusMsg;
             data.autoReply = chAutoReply;
+            data.deptName = deptList.Find(d => d.deptCd == chDeptCd).deptName;
             showInfo(data);
             lblNote.Text = "저장되었습니다.";
         }

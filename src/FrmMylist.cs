@@ -27,10 +27,14 @@ namespace GALSATOR.ET.UM.UM001
             Disposed += (s, e) => { if (core.mTargetMyList == this) core.mTargetMyList = null; };
         }
 
-        protected override void OnLoad(EventArgs e)
+        // 탭이 보일 때마다 다시 읽는다: 로그인 때 멤버 목록(HTTP)은 메인 창이 열린 뒤에 저장되기도 한다.
+        protected override void OnVisibleChanged(EventArgs e)
         {
-            base.OnLoad(e);
-            addMyList();
+            base.OnVisibleChanged(e);
+            if (Visible)
+            {
+                addMyList();
+            }
         }
 
         /// <summary>

@@ -30,10 +30,14 @@ namespace GALSATOR.ET.UM.UM001
             Disposed += (s, e) => { if (core.mTargetOrganic == this) core.mTargetOrganic = null; };
         }
 
-        protected override void OnLoad(EventArgs e)
+        // 탭이 보일 때마다 다시 읽는다: 전체 상태(32)와 한 사람의 상태 알림(48)은 트리를 다시 그리지 않는다.
+        protected override void OnVisibleChanged(EventArgs e)
         {
-            base.OnLoad(e);
-            initOrgData();
+            base.OnVisibleChanged(e);
+            if (Visible)
+            {
+                initOrgData();
+            }
         }
 
         /// <summary>
@@ -93,21 +97,23 @@ namespace GALSATOR.ET.UM.UM001
             else
             {
                 node.nodeType = 1;
-                node.Text = data.nickName + " " + data.rank + (string.IsNullOrEmpty(data.rooName) ? "" : " " + data.rooName);
+                node.Text = data.nickName + " " + data.rank + (string.IsNullOrEmpty(data.rooName) || data.rooName == data.rank ? "" : " " + data.rooName);
                 node.status = data.getPresence();
             }
             return node;
         }
 
         /// <summary>
-        /// 부서를 펼친다: opened 가 null 이면 내가 속한 부서, 아니면 전에 펼쳐 있던 부서.
+        /// 부서를 펼친다: opened 가 null 이면 내가 속한 부서(isIncludeDepartment)와 내 부서를 품은 상위 부서,
+        /// 아니면 전에 펼쳐 있던 부서.
         /// </summary>
         private void expandDepts(TreeNodeCollection nodes, HashSet<string> opened)
         {
             foreach (TreeNodeOrganic node in nodes)
             {
                 if (node.nodeType != 1 && node.data != null
-                    && (opened == null ? core.isIncludeDepartment(core.userName, node.data.deptCd) : opened.Contains(node.data.deptCd)))
+                    && (opened == null ? core.isIncludeDepartment(core.userName, node.data.deptCd)
+                        || core.getAllOrganizationData(node.data.deptCd).Exists(d => d.userName == core.userName) : opened.Contains(node.data.deptCd)))
                 {
                     node.Expand();
                     expandDepts(node.Nodes, opened);

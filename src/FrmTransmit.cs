@@ -1,9 +1,9 @@
 using GALSATOR.ET.UM.UM001.Chat;
 using GALSATOR.ET.UM.UM001.Data;
-using GALSATOR.ET.UM.UM001.Util;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace GALSATOR.ET.UM.UM001
@@ -42,20 +42,8 @@ namespace GALSATOR.ET.UM.UM001
                 return;
             }
             core.resultCreateChatRoom(ci, roomType);
-            string mi = talk._LoginUserID + "-" + UtilCore.CurrentTimeMillis();
-            if (msg.messageType == MessageInfo.TYPE_AUDIO_MESSAGE)
-            {
-                core.forwardAudioMessageRequest(msg.smi, ci, recipients, roomType);
-            }
-            else if (msg.messageType == MessageInfo.TYPE_FILE)
-            {
-                core.attachFileSendMessageUMRequest(recipients, msg.attachmentLink, msg.attachmentName, msg.attachmentSize, ci, mi, roomType, MessageInfo.TYPE_FILE);
-            }
-            else
-            {
-                core.textMessageUMRequest(recipients, msg.text, ci, mi, roomType, MessageInfo.TYPE_ONLY_TEXT);
-            }
-            Close();
+            // 새 창이 보내야 내 메시지 줄이 생긴다(지난 대화 요청이 먼저 답해질 수 있다).
+            resultUnderplantChatRoom(Application.OpenForms.OfType<FrmTalk>().Last(t => t._RoomID == ci));
         }
 
         /// <summary>

@@ -137,6 +137,7 @@ namespace GALSATOR.ET.UM.UM001
             loadSetting();
             Show();
             Activate();
+            ActiveControl = txtId.Text.Length > 0 ? txtPassword : txtId;
         }
 
         #region Windows Form 디자이너에서 생성한 코드

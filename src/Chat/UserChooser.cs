@@ -81,7 +81,7 @@ namespace GALSATOR.ET.UM.UM001.Chat
                     return;
                 }
             }
-            chkChosen.Items.Add(p, true);
+            chkChosen.SetItemChecked(chkChosen.Items.Add(p), true);  // Mono: Add(p, true) leaves the new box drawn unchecked
         }
 
         private static Person fromOrg(OrganizationData data)

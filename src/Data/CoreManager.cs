@@ -791,6 +791,14 @@ namespace GALSATOR.ET.UM.UM001.Data
                         MsgS2CAllPresence allPresence = new MsgS2CAllPresence(dataStr, _organizationManager);
                         int myPresence = allPresence.process(userName);
                         setMyPresence(myPresence);
+                        if (mTargetOrganic != null)
+                        {
+                            ((FrmOrganic)(object)mTargetOrganic).initOrgData();
+                        }
+                        if (mTargetMyList != null)
+                        {
+                            ((FrmMylist)(object)mTargetMyList).addMyList();
+                        }
                         break;
 
                     case KmxEventStatus.KmxEvent_Audio_BeginResponse:
@@ -2124,6 +2132,15 @@ namespace GALSATOR.ET.UM.UM001.Data
                         break;
                     }
                 }
+            }
+            List<MyListData> changed = new List<MyListData> { new MyListData { userName = username, presence = ps, online = ol } };
+            if (mTargetOrganic != null)
+            {
+                ((FrmOrganic)(object)mTargetOrganic).Invoke(((FrmOrganic)(object)mTargetOrganic).updateUserList, changed);
+            }
+            if (mTargetMyList != null)
+            {
+                ((FrmMylist)(object)mTargetMyList).Invoke(((FrmMylist)(object)mTargetMyList).updateUserList, changed);
             }
         }
 

@@ -76,6 +76,7 @@ public partial class Hub
     {
         var room = RoomFor(s, (string)a[2], (string)a[0], (int)a[3]);
         var m = NewAudio(s, room, (string)a[1]);
+        Msgs.Add(m);    // stored now: a recipient whose window is open reads it on 34 (CheckMessage needs it)
         recordings[s] = new Recording { M = m, Start = DateTime.UtcNow, Heard = m.To.SelectMany(SessionsOf).ToList() };
         s.Event(33, Ok(new JsonObject { ["ci"] = room.Id, ["crt"] = room.Type, ["fl"] = m.Smi + ".amr", ["mi"] = m.Mi, ["rl"] = MediaRl(m), ["smi"] = m.Smi, ["ts"] = m.Ts }));
         foreach (var r in recordings[s].Heard) r.Event(34, AudioBeginJson(m));
@@ -89,7 +90,6 @@ public partial class Hub
         if (!recordings.Remove(s, out var rec)) return;
         var m = rec.M;
         m.Duration = Math.Max(1, (int)(DateTime.UtcNow - rec.Start).TotalSeconds);
-        Msgs.Add(m);
         AudioArrive(m, rec.Heard);
         s.Event(36, new JsonObject { ["data"] = new JsonObject { ["mi"] = m.Mi, ["smi"] = m.Smi, ["md"] = m.Duration } });
     }

@@ -31,7 +31,7 @@ namespace UM001.Tests
             });
             server.OutputDataReceived += (s, e) => { };
             server.BeginOutputReadLine();
-            Wait.Until(() => { try { using (new TcpClient("127.0.0.1", 7100)) return true; } catch (SocketException) { return false; } }, 20000);
+            Wait.Until(() => { try { using (new TcpClient("127.0.0.1", 7100)) using (new TcpClient("127.0.0.1", 443)) return true; } catch (SocketException) { return false; } }, 20000);
         }
 
         public void Dispose()
