@@ -830,6 +830,8 @@ namespace GALSATOR.ET.UM.UM001.Data
                                         beginAudioResponse.message.to = minus;
                                     }
                                 }
+                                beginAudioResponse.message.from = userName;
+                                beginAudioResponse.message.readYN = 1;
                                 messageNoti(beginAudioResponse.message);
                             }
                         }

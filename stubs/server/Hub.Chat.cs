@@ -158,7 +158,7 @@ public partial class Hub
 
     /*
     CheckMessageEcho (20) to the reader: {"result":..,"data":{"ci","cmi"}}
-    NotifyCheckMessage (45) to every member's sessions when it changed: {"data":{"ci","cmi" (smi),"to" (reader),"ur"}}
+    NotifyCheckMessage (45) to every member's sessions but the reading one (it counts for itself) when it changed: {"data":{"ci","cmi" (smi),"to" (reader),"ur"}}
     */
     public void KmxSendCheckMessage(Session s, JsonArray a)
     {
@@ -168,7 +168,7 @@ public partial class Hub
         s.Event(20, Ok(new JsonObject { ["ci"] = (string)a[0], ["cmi"] = smi }));
         if (!changed) return;
         var note = new JsonObject { ["data"] = new JsonObject { ["ci"] = m.RoomId, ["cmi"] = smi, ["to"] = s.User, ["ur"] = m.Unread.Count } };
-        foreach (var u in RoomMembers(m.RoomId)) ToUser(u, 45, note);
+        foreach (var u in RoomMembers(m.RoomId)) ToUser(u, 45, note, s);
     }
 
     /*

@@ -135,6 +135,7 @@ namespace UM001.Tests
                 Assert.Equal(new object[] { "kimmj", t._RoomID, 1 }, new object[] { (string)got["fr"], (string)got["ci"], (int)got["ur"] });
                 Wait.Until(() => Msgs(t).Any(m => m.smi == (string)got["smi"] && m.readCount == 1) && Ui.Run(() => Client.Field<Dictionary<string, string>>(t, "_state").Count == 0));
 
+                Wait.Until(() => Row(t._RoomID) != null);// the new room is listed (fetched again after my first message)
                 Say(lee, t._RoomID, "네, 오늘 밤입니다");
                 Wait.Until(() => Msgs(t).Any(m => m.text == "네, 오늘 밤입니다" && m.nickName == "이서연"));
             }
@@ -173,6 +174,7 @@ namespace UM001.Tests
                 string ci = t._RoomID;
                 Type(t, "내일 수술 일정 보내드릴게요");
                 Heard(kang, "내일 수술 일정 보내드릴게요");
+                Wait.Until(() => Row(ci) != null);
                 Say(kang, ci, "감사합니다");
                 Wait.Until(() => Msgs(t).Count(m => m.smi != null) >= 2);
                 Ui.Run(() => t.Close());
@@ -228,16 +230,19 @@ namespace UM001.Tests
                 Pointer(0, 0);// opened on unread messages, even not in front: the room is read
                 FrmTalk t = Open(ci);
                 choi.WaitEvent(53, j => (string)j["result"]["ci"] == ci && (string)j["result"]["to"] == "kimmj");
-                try { Wait.Until(() => Count() == total && Row(ci)[3] == "", 3000); } catch (TimeoutException) { Assert.Fail("A total " + total + " now " + Count() + " row " + Row(ci)[3]); }
+                Wait.Until(() => Count() == total && Row(ci)[3] == "");
 
                 Say(choi, ci, "뒤에 있는 창");// open, not in front
-                try { Wait.Until(() => Count() == total + 1 && Row(ci)[3] == "1" && Msgs(t).Any(m => m.text == "뒤에 있는 창"), 3000); } catch (TimeoutException) { Assert.Fail("B total " + total + " now " + Count() + " row " + Row(ci)[3] + " " + Msgs(t).Count); }
+                Wait.Until(() => Count() == total + 1 && Row(ci)[3] == "1" && Msgs(t).Any(m => m.text == "뒤에 있는 창"));
 
-                Rectangle b = Ui.Run(() => t.Bounds);// in front: read at once, and the room's earlier unread with it
+                Rectangle b = Ui.Run(() => t.Bounds);// brought in front (under the pointer) and clicked: read
                 Pointer(b.X + b.Width / 2, b.Y + b.Height / 2);
-                string smi = Say(choi, ci, "앞에 있는 창");
+                Process.Start("xdotool", "click 1").WaitForExit();
+                Wait.Until(() => choi.Events(53).Count == 2 && Count() == total && Row(ci)[3] == "");
+
+                string smi = Say(choi, ci, "앞에 있는 창");// in front: read at once, not counted
                 choi.WaitEvent(45, j => (string)j["data"]["cmi"] == smi && (string)j["data"]["to"] == "kimmj");
-                Wait.Until(() => Count() == total && Row(ci)[3] == "");
+                Assert.Equal(new object[] { total, "" }, new object[] { Count(), Row(ci)[3] });
 
                 StandIn.Admin("/admin/notice?to=kimmj&from=choisa&text=" + Uri.EscapeDataString("보관함 공지"));// saved box
                 Wait.Until(() => Count("btnTabCubby") == box + 1);
@@ -258,7 +263,7 @@ namespace UM001.Tests
                 foreach (string[] row in Rows().Where(r => r[3] != "")) other.Call("KmxSendCheckMessageChatRoom", row[0], "0");// my other session reads all
                 Wait.Until(() => Count() == 0 && Rows().All(r => r[3] == ""));
 
-                // read notices of messages this window never counted (it read them in front)
+                // read notices of messages not counted here
                 for (int i = 0; i < 2; i++) typeof(CoreManager).GetMethod("checkMove", Any).Invoke(Client.Core, new object[] { ci, "0", "kimmj", 0 });
                 Assert.Equal(new object[] { 0, "" }, new object[] { Client.Field<int>(Client.Core, "_ccnt"), Row(ci)[3] });
                 Say(kang, ci, "다시 확인 부탁");

@@ -36,8 +36,8 @@ namespace UM001.Tests
 
         public void Dispose()
         {
-            Client.Close();
-            try { server.Kill(); server.WaitForExit(5000); } catch (Exception) { }
+            try { Client.Close(); }
+            finally { try { server.Kill(); server.WaitForExit(5000); } catch (Exception) { } }
         }
 
         /// <summary>GET on the stand-in's own admin paths (a server-side event no client starts).</summary>

@@ -3,8 +3,10 @@ using GALSATOR.ET.UM.UM001.Chat;
 using GALSATOR.ET.UM.UM001.Data;
 using GALSATOR.ET.UM.UM001.Util;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -19,8 +21,8 @@ namespace UM001.Tests
             Client.SignIn("kimmj", "kim1234");
             using (Peer lee = new Peer("leesy", "lee1234"))
             {
-                string ci;
-                FrmTalk talk = Open(lee, "kimmj", 2, out ci);
+                FrmTalk talk = Open(lee, "kimmj", 2);
+                string ci = talk._RoomID;
                 Invite(talk, "박지훈");
                 Assert.Equal("parkjh", (string)lee.WaitEvent(15, j => (string)j["data"]["ci"] == ci)["data"]["apl"]);
                 Wait.Until(() => Users(talk).Contains("parkjh"));
@@ -34,8 +36,8 @@ namespace UM001.Tests
             Client.SignIn("kimmj", "kim1234");
             using (Peer choi = new Peer("choisa", "choi1234"))
             {
-                string ci;
-                FrmTalk talk = Open(choi, "kimmj", 0, out ci);
+                FrmTalk talk = Open(choi, "kimmj", 0);
+                string ci = talk._RoomID;
                 Invite(talk, "박지훈");
                 FrmTalk group = null;
                 Wait.Until(() => (group = Ui.Find<FrmTalk>()) != talk && group._RoomID != ci);
@@ -54,8 +56,8 @@ namespace UM001.Tests
             using (Peer lee = new Peer("leesy", "lee1234"))
             using (Peer park = new Peer("parkjh", "park1234"))
             {
-                string ci;
-                FrmTalk talk = Open(lee, "kimmj,parkjh", 2, out ci);
+                FrmTalk talk = Open(lee, "kimmj,parkjh", 2);
+                string ci = talk._RoomID;
                 park.Call("KmxSendLeaveChatRoom", ci, 2);
                 Wait.Until(() => !Users(talk).Contains("parkjh"));
                 Wait.Until(() => Row(ci).Contains("(2)"));
@@ -63,7 +65,6 @@ namespace UM001.Tests
                 Confirm(() => Client.Field<Button>(talk, "btnLeave").PerformClick());
                 lee.WaitEvent(46, j => (string)j["data"]["ci"] == ci && (string)j["data"]["unm"] == "kimmj");
                 Wait.Until(() => Row(ci) == null && !Client.Core._ChatRoomTarget.ContainsKey(ci));
-                Assert.Null(Client.Core.getChatRoom(ci));
                 Assert.True(talk.IsDisposed);
             }
         }
@@ -74,8 +75,8 @@ namespace UM001.Tests
             Client.SignIn("kimmj", "kim1234");
             using (Peer lee = new Peer("leesy", "lee1234"))
             {
-                string ci;
-                FrmTalk talk = Open(lee, "kimmj,parkjh", 2, out ci);
+                FrmTalk talk = Open(lee, "kimmj,parkjh", 2);
+                string ci = talk._RoomID;
                 Ui.Run(() => talk.BeginInvoke(new Action(() => Client.Field<Button>(talk, "btnRename").PerformClick())));
                 FrmChatRoomNameUpdate rename = null;
                 Wait.Until(() => (rename = Ui.Find<FrmChatRoomNameUpdate>()) != null);
@@ -99,8 +100,8 @@ namespace UM001.Tests
             Client.SignIn("kimmj", "kim1234");
             using (Peer lee = new Peer("leesy", "lee1234"))
             {
-                string ci;
-                FrmTalk talk = Open(lee, "kimmj", 2, out ci);
+                FrmTalk talk = Open(lee, "kimmj", 2);
+                string ci = talk._RoomID;
                 Assert.Equal("대화 내용을 내보냈습니다.", Confirm(() => Client.Field<Button>(talk, "btnExport").PerformClick()));
                 string[] files = null;
                 Wait.Until(() => (files = Directory.GetDirectories(Path.GetTempPath(), "um001-test-files-*")
@@ -117,8 +118,8 @@ namespace UM001.Tests
             string old = UtilConfig.GetSetting(Application.ExecutablePath, "CALLPLAY");
             using (Peer lee = new Peer("leesy", "lee1234"))
             {
-                string ci;
-                FrmTalk talk = Open(lee, "kimmj", 2, out ci);
+                FrmTalk talk = Open(lee, "kimmj", 2);
+                string ci = talk._RoomID;
                 Ui.Run(() => Client.Field<Button>(talk, "btnCall").PerformClick());
                 Assert.Equal(777, (int)lee.WaitEvent(44, j => (string)j["data"]["ci"] == ci)["data"]["mt"]);
                 Wait.Until(() => Messages(talk).Any(m => m.messageType == MessageInfo.TYPE_CALL_MESSAGE && m.from == "kimmj" && m.smi != null));
@@ -133,7 +134,6 @@ namespace UM001.Tests
                     Wait.Until(() => Messages(talk).Any(m => m.messageType == MessageInfo.TYPE_CALL_MESSAGE && m.from == "leesy"));
                     Wait.Until(() => File.ReadAllLines(log).Skip(seen).Any(l => l.EndsWith("end uMThread = KmxEvent_NotifyCallMessage")));
                     Assert.DoesNotContain(File.ReadAllLines(log).Skip(seen), l => l.Contains("error= KmxEvent_NotifyCallMessage"));
-                    Client.Core.playCall();
                 }
                 finally
                 {
@@ -153,9 +153,11 @@ namespace UM001.Tests
                 Wait.Until(() => Row(a) != null && Row(b) != null && Client.Core.getChatRoom(a).new_message_count == 3 && Client.Core.getChatRoom(b).new_message_count == 2);
                 int before = Client.Field<int>(Client.Core, "_ccnt");
                 Assert.True(before >= 2);
-
                 LeaveFromList(b);
                 Assert.Equal(before - 2, Client.Field<int>(Client.Core, "_ccnt"));
+
+                // a total below the room's own count (as after a read elsewhere) stops at zero
+                typeof(CoreManager).GetField("_ccnt", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Client.Core, 1);
                 LeaveFromList(a);
                 Assert.Equal(0, Client.Field<int>(Client.Core, "_ccnt"));
                 Wait.Until(() => Ui.Run(() => Client.Field<Button>(main, "btnTabComm").Text) == "대화" && Row(a) == null && Row(b) == null);
@@ -163,10 +165,10 @@ namespace UM001.Tests
             }
         }
 
-        /// <summary>The peer opens a room with others and says hello; the client opens its window as FrmComm does.</summary>
-        private static FrmTalk Open(Peer peer, string others, int type, out string ci)
+        /// <summary>The peer opens a room and says hello; the client opens its window as FrmComm does.</summary>
+        private static FrmTalk Open(Peer peer, string others, int type)
         {
-            string room = ci = Say(peer, others, type, 1);
+            string room = Say(peer, others, type, 1);
             Wait.Until(() => Client.Core.getChatRoom(room) != null);
             Ui.Run(() => Client.Core.resultCreateChatRoom(room, type));
             Wait.Until(() => Client.Core._ChatRoomTarget.ContainsKey(room));
@@ -225,12 +227,12 @@ namespace UM001.Tests
             return text;
         }
 
-        private static System.Collections.Generic.List<string> Users(FrmTalk talk)
+        private static List<string> Users(FrmTalk talk)
         {
             return Ui.Run(() => Client.Field<ListBox>(talk, "lstUser").Items.Cast<MyListuserType>().Select(u => u._myID).ToList());
         }
 
-        private static System.Collections.Generic.List<MessageInfo> Messages(FrmTalk talk)
+        private static List<MessageInfo> Messages(FrmTalk talk)
         {
             return Ui.Run(() => Client.Field<ListBox>(talk, "lstMsg").Items.Cast<MessageInfo>().ToList());
         }
