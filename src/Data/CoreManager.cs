@@ -1448,6 +1448,10 @@ namespace GALSATOR.ET.UM.UM001.Data
             if (isSave)
             {
                 _scnt--;
+                if (_scnt < 0)//음수 카운트방지
+                {
+                    _scnt = 0;
+                }
                 newCount();
             }
         }
@@ -1862,6 +1866,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                     checkMessageRequest(message.chatRoomID, message.smi, false);
                     _scnt--;
                     message.readCount--;
+                    message.readYN = 1;
                     screenLickCall(message.from, message.linkScreenID, message.metaData);
                     newCount();
                 }

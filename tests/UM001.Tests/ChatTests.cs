@@ -86,19 +86,21 @@ namespace UM001.Tests
 
         static List<MessageInfo> Msgs(FrmTalk t) => Ui.Run(() => Client.Field<ListBox>(t, "lstMsg").Items.Cast<MessageInfo>().ToList());
 
-        // No X focus is set, so GetForegroundWindow is the form under the pointer; at (0, 0) there is none.
-        static Point pointer = new Point(640, 512);
+        static void X(string args) => Process.Start("xdotool", args).WaitForExit();
 
-        static void Pointer(int x, int y)
+        // X input focus to the form: GetForegroundWindow is then it (with none set, the form under the pointer).
+        static void Front(Form f)
         {
-            if (pointer != new Point(x, y)) Process.Start("xdotool", "mousemove --sync " + x + " " + y).WaitForExit();// --sync waits for a move
-            pointer = new Point(x, y);
+            IntPtr h = Ui.Run(() => f.Handle);
+            X("windowfocus " + h);
+            Wait.Until(() => CoreManager.GetForegroundWindow() == h);
         }
 
-        // Back to xvfb's start (the pointer mid-screen, over the newest window), no chat window open.
+        // Back to xvfb's start (focus follows the pointer, mid-screen), no chat window open.
         public void Dispose()
         {
-            Pointer(640, 512);
+            X("windowfocus 1");// PointerRoot
+            X("mousemove 640 512");
             Ui.Run(() => { foreach (FrmTalk t in Application.OpenForms.OfType<FrmTalk>().ToList()) t.Close(); });
         }
 
@@ -152,8 +154,10 @@ namespace UM001.Tests
                 string smi = Say(jung, ci, "처방 확인 부탁드립니다");
                 Wait.Until(() => Count() == before + 1 && Row(ci)?[3] == "1");
 
-                FrmTalk t = Open(ci);// opened on it, in front (the newest window, under the pointer): read
-                Assert.Equal(0, (int)jung.WaitEvent(45, j => (string)j["data"]["cmi"] == smi && (string)j["data"]["to"] == "kimmj")["data"]["ur"]);
+                Front(Me());// opened on it, even with another window in front: read
+                FrmTalk t = Open(ci);
+                var read = jung.WaitEvent(53, j => (string)j["result"]["ci"] == ci && (string)j["result"]["to"] == "kimmj")["data"][0];
+                Assert.Equal(new object[] { smi, 0 }, new object[] { (string)read["cmi"], (int)read["ur"] });
                 Wait.Until(() => Count() == before && Row(ci)[3] == "");
 
                 Type(t, "확인했습니다");
@@ -227,7 +231,7 @@ namespace UM001.Tests
                 Say(choi, ci, "닫힌 창");// window closed
                 Wait.Until(() => Count() == total + 2 && Row(ci)[3] == "2");
 
-                Pointer(0, 0);// opened on unread messages, even not in front: the room is read
+                Front(Me());// opened on unread messages, not in front: the room is read
                 FrmTalk t = Open(ci);
                 choi.WaitEvent(53, j => (string)j["result"]["ci"] == ci && (string)j["result"]["to"] == "kimmj");
                 Wait.Until(() => Count() == total && Row(ci)[3] == "");
@@ -235,9 +239,9 @@ namespace UM001.Tests
                 Say(choi, ci, "뒤에 있는 창");// open, not in front
                 Wait.Until(() => Count() == total + 1 && Row(ci)[3] == "1" && Msgs(t).Any(m => m.text == "뒤에 있는 창"));
 
-                Rectangle b = Ui.Run(() => t.Bounds);// brought in front (under the pointer) and clicked: read
-                Pointer(b.X + b.Width / 2, b.Y + b.Height / 2);
-                Process.Start("xdotool", "click 1").WaitForExit();
+                Front(t);// brought in front and clicked: read
+                Rectangle b = Ui.Run(() => t.Bounds);
+                X("mousemove " + (b.X + b.Width / 2) + " " + (b.Y + b.Height / 2) + " click 1");
                 Wait.Until(() => choi.Events(53).Count == 2 && Count() == total && Row(ci)[3] == "");
 
                 string smi = Say(choi, ci, "앞에 있는 창");// in front: read at once, not counted

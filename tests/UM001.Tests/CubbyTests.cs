@@ -1,7 +1,6 @@
 using GALSATOR.ET.UM.UM001;
 using GALSATOR.ET.UM.UM001.Data;
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;

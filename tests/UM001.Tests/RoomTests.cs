@@ -124,7 +124,7 @@ namespace UM001.Tests
                 Assert.Equal(777, (int)lee.WaitEvent(44, j => (string)j["data"]["ci"] == ci)["data"]["mt"]);
                 Wait.Until(() => Messages(talk).Any(m => m.messageType == MessageInfo.TYPE_CALL_MESSAGE && m.from == "kimmj" && m.smi != null));
 
-                // The sound device (Mono's own, none under Xvfb) must not break the incoming call.
+                // no sound device under Xvfb: playCall must not break the incoming call
                 UtilConfig.SetSetting(Application.ExecutablePath, "CALLPLAY", "TRUE");
                 string log = Path.Combine("Log", "UM001_" + DateTime.Now.ToString("yyyyMMdd") + ".log");
                 int seen = File.ReadAllLines(log).Length;
@@ -145,23 +145,23 @@ namespace UM001.Tests
         [Fact]
         public void LeavingTakesTheRoomsUnreadCountOffTheTotalNeverBelowZero()
         {
-            FrmMain main = Client.SignIn("jungwj", "jung1234");
             using (Peer kang = new Peer("kanghe", "kang1234"))
             using (Peer choi = new Peer("choisa", "choi1234"))
             {
+                // unread before sign-in: the room list and the total both come from the server
                 string a = Say(kang, "jungwj", 0, 3), b = Say(choi, "jungwj", 0, 2);
-                Wait.Until(() => Row(a) != null && Row(b) != null && Client.Core.getChatRoom(a).new_message_count == 3 && Client.Core.getChatRoom(b).new_message_count == 2);
-                int before = Client.Field<int>(Client.Core, "_ccnt");
-                Assert.True(before >= 2);
+                FrmMain main = Client.SignIn("jungwj", "jung1234");
+                Wait.Until(() => Row(a) != null && Row(b) != null && Client.Field<int>(Client.Core, "_ccnt") == 5);
                 LeaveFromList(b);
-                Assert.Equal(before - 2, Client.Field<int>(Client.Core, "_ccnt"));
+                Assert.Equal(3, Client.Field<int>(Client.Core, "_ccnt"));
 
                 // a total below the room's own count (as after a read elsewhere) stops at zero
                 typeof(CoreManager).GetField("_ccnt", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Client.Core, 1);
                 LeaveFromList(a);
                 Assert.Equal(0, Client.Field<int>(Client.Core, "_ccnt"));
                 Wait.Until(() => Ui.Run(() => Client.Field<Button>(main, "btnTabComm").Text) == "대화" && Row(a) == null && Row(b) == null);
-                Assert.Equal(2, kang.Events(46).Count + choi.Events(46).Count);
+                kang.WaitEvent(46, j => (string)j["data"]["unm"] == "jungwj");
+                choi.WaitEvent(46, j => (string)j["data"]["unm"] == "jungwj");
             }
         }
 
@@ -175,21 +175,23 @@ namespace UM001.Tests
             return (FrmTalk)Client.Core._ChatRoomTarget[room];
         }
 
-        /// <summary>The peer creates the room and sends count texts into it; returns the room id.</summary>
+        /// <summary>The peer creates the room and sends count texts; returns its id.</summary>
         private static string Say(Peer peer, string others, int type, int count)
         {
             int n = peer.Events(17).Count;
             peer.Call("KmxSendCreateChatRoom", others, type);
             Wait.Until(() => peer.Events(17).Count > n);
             string ci = (string)peer.Events(17)[n]["data"]["ci"];
+            n = peer.Events(10).Count;
             for (int i = 0; i < count; i++)
             {
                 peer.Call("KmxSendTextMessageUM", others, "안녕하세요", ci, peer.User + "-" + ci + i, "1", type, 1, 0);
             }
+            Wait.Until(() => peer.Events(10).Count == n + count);
             return ci;
         }
 
-        /// <summary>FrmTalk's invite button, an organization search for name, the first match added, then 초대.</summary>
+        /// <summary>FrmTalk's 초대, search name, add the first match, 초대.</summary>
         private static void Invite(FrmTalk talk, string name)
         {
             Ui.Run(() => Client.Field<Button>(talk, "btnInvite").PerformClick());
@@ -215,7 +217,7 @@ namespace UM001.Tests
             Wait.Until(() => Client.Core.getChatRoom(ci) == null);
         }
 
-        /// <summary>Runs a click that shows a modal PopupBox, presses its OK and returns its text.</summary>
+        /// <summary>Runs a click that opens a modal PopupBox; presses OK, returns its text.</summary>
         private static string Confirm(Action click)
         {
             Ui.Run(() => Client.Main.BeginInvoke(click));
