@@ -15,11 +15,11 @@ cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/* "$out/"
 fuser -k -TERM 7100/tcp 443/tcp >/dev/null 2>&1 || true
 rm -f "$out"/RenvaZoDBV1.sqlite*
 set +e
-(cd "$out" && xvfb-run -a -s "-screen 0 1280x1024x24" mono xunit.console.exe UM001.Tests.dll -noappdomain -parallel none "$@") | tee "$out/test.log"
+(cd "$out" && timeout 1800 xvfb-run -a -s "-screen 0 1280x1024x24" mono xunit.console.exe UM001.Tests.dll -noappdomain -parallel none "$@") | tee "$out/test.log"
 rc=${PIPESTATUS[0]}
 summary=$(grep -aE "Total: [0-9]+" "$out/test.log" | tail -1)
-total=$(echo "$summary" | sed -E 's/.*Total: ([0-9]+).*/\1/')
-failed=$(( $(echo "$summary" | sed -E 's/.*Errors: ([0-9]+).*/\1/') + $(echo "$summary" | sed -E 's/.*Failed: ([0-9]+).*/\1/') ))
-skipped=$(echo "$summary" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
-echo "$(( total - failed - skipped )) passed, $failed failed"
+if [ -z "$summary" ]; then echo "0 passed, 1 failed (the test run did not finish)"; exit 1; fi
+num() { echo "$summary" | sed -E "s/.*$1: ([0-9]+).*/\1/"; }
+failed=$(( $(num Errors) + $(num Failed) ))
+echo "$(( $(num Total) - failed - $(num Skipped) )) passed, $failed failed"
 exit $rc

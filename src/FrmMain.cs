@@ -30,7 +30,6 @@ namespace GALSATOR.ET.UM.UM001
             this.core = core;
             this.login = login;
             InitializeComponent();
-            core.mTargetMain = this;
             _LoginUserID = core.userName;
             OrganizationData me = core.getOrgUserData(_LoginUserID);
             lblName.Text = me.nickName != null && me.nickName.Length > 0 ? me.nickName + " (" + _LoginUserID + ")" : _LoginUserID;
@@ -45,6 +44,14 @@ namespace GALSATOR.ET.UM.UM001
                 tab.Dock = DockStyle.Fill;
                 panContent.Controls.Add(tab);
             }
+            // CoreManager calls in from other threads at once: the handles must exist so that
+            // those calls can marshal to this thread.
+            IntPtr handle = Handle;
+            foreach (Form tab in tabs)
+            {
+                handle = tab.Handle;
+            }
+            core.mTargetMain = this;
         }
 
         /// <summary>
