@@ -1821,7 +1821,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                     }
                     else//채팅창이 켜져있으나 포커스가 없는상태
                     {
-                        if (message.chatMessage == message_chat_general)
+                        if (message.chatMessage == message_chat_general && message.isSaf == 0)
                         {
                             _ccnt++;
                         }
@@ -1833,7 +1833,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                             }
                         }
                     }
-                    if (message.isSaf == 1)
+                    if (message.isSaf == 1 && isFocuse)
                     {
                         ((FrmComm)(object)mTargetComm).updateList(message.chatRoomID, true);//음성메시지를 제외하면 읽음처리 할 필요가 없음
                     }
