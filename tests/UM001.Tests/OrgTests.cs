@@ -137,12 +137,13 @@ namespace UM001.Tests
         {
             Client.SignIn("kimmj", "kim1234");
             OrganizationDataManager org = F<OrganizationDataManager>(Client.Core, "_organizationManager");
-            Assert.Equal(new[] { "D100", "D200", "D300" }, org.getOrganizationData(0, null).Select(d => d.deptCd));
+            // on the UI thread: the list is shared with the chart, which the tree refills there
+            Assert.Equal(new[] { "D100", "D200", "D300" }, Ui.Run(() => org.getOrganizationData(0, null).Select(d => d.deptCd).ToList()));
             // people, then sub-departments, then the rooCd 9999 people, all at the caller's level
             org.addOrg(new OrgList { deptCd = "D100", userName = "parkjh", rooCd = "10", rooName = "교수", updateDate = "20261201090000000" });
             try
             {
-                var rows = org.getOrganizationData(1, "D100");
+                var rows = Ui.Run(() => org.getOrganizationData(1, "D100").ToList());
                 Assert.Equal(new[] { "parkjh/0", "D110/1", "D120/1", "kanghe/0" }, rows.Select(d => (d.departmentYN == 1 ? d.deptCd : d.userName) + "/" + d.departmentYN));
                 Assert.All(rows, d => Assert.Equal(1, d.depth));
             }
