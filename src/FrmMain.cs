@@ -47,6 +47,7 @@ namespace GALSATOR.ET.UM.UM001
             // CoreManager calls in from other threads at once: the handles must exist so that
             // those calls can marshal to this thread.
             IntPtr handle = Handle;
+            handle = panContent.Handle;
             foreach (Form tab in tabs)
             {
                 handle = tab.Handle;
