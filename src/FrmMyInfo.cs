@@ -3,7 +3,6 @@ using GALSATOR.ET.UM.UM001.Util;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace GALSATOR.ET.UM.UM001
@@ -48,19 +47,15 @@ namespace GALSATOR.ET.UM.UM001
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            Thread thread = new Thread(() =>
+            // On this thread: CoreManager refreshes and raises the window when the profile comes.
+            try
             {
-                try
-                {
-                    core.userProfileRequest(core.userName);
-                }
-                catch (Exception ex)
-                {
-                    LogWriter.LogWrite("userProfileRequest error=" + ex);
-                }
-            });
-            thread.IsBackground = true;
-            thread.Start();
+                core.userProfileRequest(core.userName);
+            }
+            catch (Exception ex)
+            {
+                LogWriter.LogWrite("userProfileRequest error=" + ex);
+            }
         }
 
         public void setUserInfo(UserProfileData data)

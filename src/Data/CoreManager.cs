@@ -1983,7 +1983,7 @@ namespace GALSATOR.ET.UM.UM001.Data
 
                 if (_ChatRoomTarget.ContainsKey(message.chatRoomID))//채팅방이 열려있을때
                 {
-                    _ChatRoomTarget[message.chatRoomID].Focus();
+                    _ChatRoomTarget[message.chatRoomID].BeginInvoke(new Func<bool>(_ChatRoomTarget[message.chatRoomID].Focus));
                 }
             }
         }

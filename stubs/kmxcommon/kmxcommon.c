@@ -210,7 +210,7 @@ static void split(char *s, char **f, int n)
     while (i < n) f[i++] = "";
 }
 
-static void handleLine(char *line)
+static void handleLine(char *line, int fd)
 {
     char *f[5];
     Download *d;
@@ -231,9 +231,9 @@ static void handleLine(char *line)
     {
         split(line, f, 2);
         pthread_mutex_lock(&wlock);
-        online = 0;
-        if (sock >= 0) shutdown(sock, SHUT_RDWR);    /* the read loop then ends and closes */
+        if (sock == fd) { sock = -1; online = 0; }
         pthread_mutex_unlock(&wlock);
+        shutdown(fd, SHUT_RDWR);                    /* the read loop then ends and closes */
         if (logoutCb) logoutCb(atoi(f[1]));
     }
     else if (!strncmp(line, "UPLOADED ", 9))
@@ -273,7 +273,7 @@ static void *reader(void *arg)
         {
             *nl = 0;
             if (nl > b.p + start && nl[-1] == '\r') nl[-1] = 0;
-            handleLine(b.p + start);
+            handleLine(b.p + start, fd);
             start = nl + 1 - b.p;
         }
         memmove(b.p, b.p + start, b.n -= start);
@@ -421,7 +421,17 @@ int KmxAttachFileDownLoad(S url, S path, S ci, S mi)
 #define FWD(name, kinds, params, ...) int name params { return forward(#name, kinds, ##__VA_ARGS__); }
 #define FWDBOOL(name, kinds, params, ...) int name params { return !forward(#name, kinds, ##__VA_ARGS__); }
 
-FWD(KmxLogout, "", (void))
+/* Once the logout is sent the connection is done with: a login after it connects afresh. */
+int KmxLogout(void)
+{
+    int rst = forward("KmxLogout", "");
+    pthread_mutex_lock(&wlock);
+    sock = -1;
+    online = 0;
+    pthread_mutex_unlock(&wlock);
+    return rst;
+}
+
 FWD(KmxSendOrganizationList, "s", (S a), a)
 FWD(KmxSendGroupList, "s", (S a), a)
 FWD(KmxSendGroupAdd, "s", (S a), a)

@@ -137,12 +137,9 @@ namespace UM001.Tests
             FrmTalk talk = null;
             ListBox lst = null;
             Wait.Until(() => (talk = Ui.Find<FrmTalk>()) != null && Ui.Run(() => (lst = Client.Field<ListBox>(talk, "lstMsg")).Items.Count) > 0);
-            Ui.Run(() =>
-            {
-                lst.SelectedItem = lst.Items.Cast<MessageInfo>().Single(m => m.text == "회의록 보관 바랍니다");
-                Client.Field<ToolStripMenuItem>(talk, "menuSave").PerformClick();
-            });
-            // CoreManager.saveMsg shows the server's answer in a MessageBox on FrmTalk's worker thread: close it.
+            Ui.Run(() => lst.SelectedItem = lst.Items.Cast<MessageInfo>().Single(m => m.text == "회의록 보관 바랍니다"));
+            talk.BeginInvoke(new Action(() => Client.Field<ToolStripMenuItem>(talk, "menuSave").PerformClick()));
+            // CoreManager.saveMsg shows the server's answer in a modal MessageBox: close it.
             Form answer = null;
             Wait.Until(() => (answer = Ui.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm"))) != null);
             answer.Invoke(new Action(answer.Close));

@@ -78,6 +78,9 @@ namespace UM001.Tests
             ManualResetEvent ready = new ManualResetEvent(false);
             Thread thread = new Thread(() =>
             {
+                // An exception on this thread is printed and the loop goes on, instead of Mono's
+                // modal error dialog, which nobody would close.
+                Application.ThreadException += (s, e) => Console.Error.WriteLine("UI thread: " + e.Exception);
                 form = new Control();
                 IntPtr handle = form.Handle;
                 ready.Set();
