@@ -175,13 +175,13 @@ namespace GALSATOR.ET.UM.UM001
         /// </summary>
         public void logout()
         {
+            if (loggedOut)
+            {
+                return;
+            }
             if (InvokeRequired)
             {
                 BeginInvoke(new MethodInvoker(logout));
-                return;
-            }
-            if (loggedOut)
-            {
                 return;
             }
             endSession();

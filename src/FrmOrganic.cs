@@ -207,7 +207,14 @@ namespace GALSATOR.ET.UM.UM001
 
         private void mnuProfile_Click(object sender, EventArgs e)
         {
-            new FrmUserInfo(core, menuNode.data.userName).Show();
+            if (menuNode.data.userName == core.userName)
+            {
+                new FrmMyInfo(core).Show();
+            }
+            else
+            {
+                new FrmUserInfo(core, menuNode.data.userName).Show();
+            }
         }
 
         private void mnuGroup_Click(object sender, EventArgs e)

@@ -96,7 +96,11 @@ namespace GALSATOR.ET.UM.UM001
 
         private void btnProfile_Click(object sender, EventArgs e)
         {
-            if (selectedUser() != null)
+            if (selectedUser() == core.userName)
+            {
+                new FrmMyInfo(core).Show();
+            }
+            else if (selectedUser() != null)
             {
                 new FrmUserInfo(core, selectedUser()).Show();
             }

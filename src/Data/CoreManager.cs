@@ -341,6 +341,11 @@ namespace GALSATOR.ET.UM.UM001.Data
         #region Logout
         private void logoutCallback(KmxErrorCode result)
         {
+            Form main = mTargetMain;
+            if (main != null)
+            {
+                ((FrmMain)(object)main).logout();
+            }
         }
         #endregion
 
@@ -752,6 +757,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                                 {
                                     ((FrmCubby)(object)mTargetCubby).deleteMessage(changeStatus.smi);
                                 }
+                                readMessageCountRequest();
                             }
                             else if (changeStatus.ms.Equals("S"))
                             {
@@ -1004,6 +1010,10 @@ namespace GALSATOR.ET.UM.UM001.Data
                     case KmxEventStatus.KmxEvent_ExportChatRoomResponse:
                         MsgS2CExportChatRoomResponse exportChatRoom = new MsgS2CExportChatRoomResponse(dataStr);
                         exportChatRoom.process();
+                        if (exportChatRoom.ci != null && _ChatRoomTarget.ContainsKey(exportChatRoom.ci))
+                        {
+                            ((FrmTalk)(object)_ChatRoomTarget[exportChatRoom.ci]).exportComplete(exportChatRoom.fn);
+                        }
                         break;
 
                     case KmxEventStatus.KmxEvent_ServerNotification:
@@ -1638,7 +1648,7 @@ namespace GALSATOR.ET.UM.UM001.Data
         {
             ChatRoomData tmp = new ChatRoomData();
             long unix_time = msg.time;
-            DateTime dtDateTime = DateTimeOffset.FromUnixTimeSeconds(unix_time).DateTime.ToUniversalTime();
+            DateTime dtDateTime = DateTimeOffset.FromUnixTimeSeconds(unix_time).LocalDateTime;
 
             tmp.chatRoom_Id = msg.chatRoomID;
             tmp.chatRoom_type = msg.chatRoomType;
@@ -1679,7 +1689,7 @@ namespace GALSATOR.ET.UM.UM001.Data
         {
             ChatRoomData tmp = new ChatRoomData();
             long unix_time = msg.time;
-            DateTime dtDateTime = DateTimeOffset.FromUnixTimeSeconds(unix_time).DateTime.ToUniversalTime();
+            DateTime dtDateTime = DateTimeOffset.FromUnixTimeSeconds(unix_time).LocalDateTime;
 
             tmp.chatRoom_Id = msg.chatRoomID;
             tmp.chatRoom_type = msg.chatRoomType;

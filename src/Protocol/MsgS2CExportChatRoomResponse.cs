@@ -5,7 +5,7 @@ namespace GALSATOR.ET.UM.UM001.Protocol
 {
     /// <summary>
     /// Parses the reply to an export: the room and the full path of the text file the server
-    /// wrote. Both stay null on a non-zero rst.
+    /// wrote. On a non-zero rst the path stays null.
     /// </summary>
     class MsgS2CExportChatRoomResponse
     {
@@ -28,13 +28,13 @@ namespace GALSATOR.ET.UM.UM001.Protocol
 
             // result
             int rst = int.Parse(((JValue)jsonObject["result"]["rst"]).ToString());
+
+            // data json
+            ci = (string)jsonObject["data"]["ci"];
             if (rst != 0)
             {
                 return;
             }
-
-            // data json
-            ci = ((JValue)jsonObject["data"]["ci"]).ToString();
             fn = ((JValue)jsonObject["data"]["fn"]).ToString();
         }
     }

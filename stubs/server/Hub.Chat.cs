@@ -242,11 +242,11 @@ public partial class Hub
         foreach (var u in r.Members) ToUser(u, 55, new JsonObject { ["data"] = new JsonObject { ["ci"] = r.Id, ["cn"] = r.Name } }, s);
     }
 
-    /* ExportChatRoomResponse (29): {"result":..,"data":{"ci","fn" (full path of the text file)}} */
+    /* ExportChatRoomResponse (29): {"result":..,"data":{"ci","fn" (full path of the text file)}}; not a member: rst 1, data {"ci"} */
     public void KmxSendExportChatRoom(Session s, JsonArray a)
     {
         string ci = (string)a[0];
-        if (!RoomMembers(ci).Contains(s.User)) { s.Event(29, Fail(1, "대화방이 없습니다."), 1); return; }
+        if (!RoomMembers(ci).Contains(s.User)) { var fail = Fail(1, "대화방이 없습니다."); fail["data"]["ci"] = ci; s.Event(29, fail, 1); return; }
         string fn = Path.Combine(FilesDir, "export", ci + "_" + Stamp() + ".txt");
         Directory.CreateDirectory(Path.GetDirectoryName(fn));
         File.WriteAllLines(fn, Msgs.Where(m => m.RoomId == ci && !m.Deleted.Contains(s.User))

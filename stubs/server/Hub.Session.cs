@@ -39,6 +39,7 @@ public partial class Hub
     /*
     SessionListResponse (27): {"result":{"rst":0,"rm":""},"data":{"sessionList":[{"si":sessionId,"snm":name,"st":serverType,"so":1 for the asking session else 0}]}}
     SessionDisconnectResponse (28): {"result":{"rst":0,"rm":""},"data":{"si":sessionId}}; not another session of the same user: rst 1.
+    The ended session is sent LOGOUT 0 before its connection closes.
     */
     public void KmxSendSessionList(Session s, JsonArray a)
     {
@@ -51,6 +52,7 @@ public partial class Hub
         int si = (int)a[0];
         var target = SessionsOf(s.User).FirstOrDefault(x => x.Id == si && x != s);
         if (target == null) { s.Event(28, Fail(1, "종료할 수 없는 세션입니다."), 1); return; }
+        target.Line("LOGOUT 0");
         End(target);
         s.Event(28, Ok(new JsonObject { ["si"] = si }));
     }

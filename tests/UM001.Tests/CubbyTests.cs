@@ -98,8 +98,10 @@ namespace UM001.Tests
             Assert.Equal("중요 해제", Ui.Run(() => Client.Field<Button>(box, "btnImportant").Text));
             Press(box, "btnImportant");
             Shows(box, "정우진|장비 점검 안내||안읽음", "정우진|사내 공지||안읽음");
+            Wait.Until(() => BoxTab() == "보관함 (2)");
             Assert.Equal("선택한 메시지를 삭제하시겠습니까?", SignInTests.ClickForPopup(box, "btnDelete"));
             Shows(box, "정우진|사내 공지||안읽음");
+            Wait.Until(() => BoxTab() == "보관함 (1)");   // the deleted one was unread
             Press(box, "btnRefresh");   // the server's list: the newest (deleted) one would come first
             Wait.Until(() => Rows(box).Length > 0);
             Assert.Equal("정우진|사내 공지||안읽음", Rows(box)[0]);

@@ -3,6 +3,7 @@ using GALSATOR.ET.UM.UM001.Data;
 using GALSATOR.ET.UM.UM001.Protocol;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -110,6 +111,24 @@ namespace UM001.Tests
                     });
                 }
             }
+        }
+
+        [Fact]
+        public void ProfileOnMyOwnChartRowOpensMyInfoWithTheServersProfile()
+        {
+            Client.SignIn("kimmj", "kim1234");
+            Form org = Client.Core.mTargetOrganic;
+            TreeViewOrganic tree = F<TreeViewOrganic>(org, "treeOrg");
+            Wait.Until(() => Ui.Run(() => Find(tree.Nodes, "kimmj")) != null);
+            Ui.Run(() =>
+            {
+                typeof(FrmOrganic).GetField("menuNode", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(org, Find(tree.Nodes, "kimmj"));
+                F<ToolStripMenuItem>(org, "mnuProfile").PerformClick();
+            });
+            FrmMyInfo mine = null;
+            Wait.Until(() => (mine = Ui.Find<FrmMyInfo>()) != null);
+            Wait.Until(() => Ui.Run(() => F<TextBox>(mine, "txtStatusMsg").Text) == "외래 진료중");
+            Ui.Run(() => { Assert.Equal("내과", F<Label>(mine, "lblDept").Text); mine.Close(); });
         }
 
         [Fact]

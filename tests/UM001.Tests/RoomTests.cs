@@ -95,19 +95,17 @@ namespace UM001.Tests
         }
 
         [Fact]
-        public void ExportWritesTheHistoryToTheServersFile()
+        public void ExportNamesTheServersFileWithTheHistory()
         {
             Client.SignIn("kimmj", "kim1234");
             using (Peer lee = new Peer("leesy", "lee1234"))
             {
                 FrmTalk talk = Open(lee, "kimmj", 2);
                 string ci = talk._RoomID;
-                Assert.Equal("대화 내용을 내보냈습니다.", Confirm(() => Client.Field<Button>(talk, "btnExport").PerformClick()));
-                string[] files = null;
-                Wait.Until(() => (files = Directory.GetDirectories(Path.GetTempPath(), "um001-test-files-*")
-                    .Select(d => Path.Combine(d, "export")).Where(Directory.Exists)
-                    .SelectMany(d => Directory.GetFiles(d, ci + "_*.txt")).ToArray()).Length == 1);
-                Assert.EndsWith("] 이서연: 안녕하세요", File.ReadAllLines(files[0]).Single());
+                string[] shown = Confirm(() => Client.Field<Button>(talk, "btnExport").PerformClick()).Split('\n');
+                Assert.Equal("대화 내용을 내보냈습니다.", shown[0]);
+                Assert.StartsWith(ci + "_", Path.GetFileName(shown[1]));
+                Assert.EndsWith("] 이서연: 안녕하세요", File.ReadAllLines(shown[1]).Single());
             }
         }
 

@@ -35,6 +35,18 @@ namespace UM001.Tests
         }
 
         [Fact]
+        public void SessionEndedByAnotherSessionReturnsToLogin()
+        {
+            Client.SignIn("kimmj", "kim1234");
+            using (Peer other = new Peer("kimmj", "kim1234"))
+            {
+                other.Call("KmxSendSessionList");
+                other.Call("KmxSendSessionDisconnect", (int)other.WaitEvent(27)["data"]["sessionList"].Single(s => (int)s["so"] == 0)["si"]);
+                Wait.Until(() => Client.Main == null && Ui.Run(() => Client.Login.Visible));
+            }
+        }
+
+        [Fact]
         public void ServerNotificationClearsTheSavedSignInAndReturnsToLogin()
         {
             Client.Close();
