@@ -207,13 +207,21 @@ namespace GALSATOR.ET.UM.UM001
 
         private void mnuProfile_Click(object sender, EventArgs e)
         {
-            if (menuNode.data.userName == core.userName)
+            showProfile(core, menuNode.data.userName);
+        }
+
+        /// <summary>
+        /// 프로필: 로그인한 사용자는 내 정보, 다른 사용자는 동료 프로필을 연다.
+        /// </summary>
+        internal static void showProfile(CoreManager core, string userName)
+        {
+            if (userName == core.userName)
             {
                 new FrmMyInfo(core).Show();
             }
             else
             {
-                new FrmUserInfo(core, menuNode.data.userName).Show();
+                new FrmUserInfo(core, userName).Show();
             }
         }
 

@@ -96,13 +96,9 @@ namespace GALSATOR.ET.UM.UM001
 
         private void btnProfile_Click(object sender, EventArgs e)
         {
-            if (selectedUser() == core.userName)
+            if (selectedUser() != null)
             {
-                new FrmMyInfo(core).Show();
-            }
-            else if (selectedUser() != null)
-            {
-                new FrmUserInfo(core, selectedUser()).Show();
+                FrmOrganic.showProfile(core, selectedUser());
             }
         }
 
