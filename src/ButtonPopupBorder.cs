@@ -100,19 +100,19 @@ namespace GALSATOR.ET.UM.UM001
                 // In this mode the face is always filled white, whatever BackColor holds, and the
                 // frame colour comes from FlatAppearance.BorderColor, which the mouse handlers
                 // change.
-                SolidBrush backFill = new SolidBrush(Color.White);
+                using SolidBrush backFill = new SolidBrush(Color.White);
                 pevent.Graphics.FillRectangle(backFill, drawRect);
 
-                Pen penBorder = new Pen(this.FlatAppearance.BorderColor);
+                using Pen penBorder = new Pen(this.FlatAppearance.BorderColor);
                 pevent.Graphics.DrawRectangle(penBorder, drawRect);
             }
             else
             {
-                SolidBrush backFill = new SolidBrush(this.BackColor);
+                using SolidBrush backFill = new SolidBrush(this.BackColor);
                 pevent.Graphics.FillRectangle(backFill, drawRect);
             }
 
-            TextRenderer.DrawText(pevent.Graphics, this.Text, this.Font, pevent.ClipRectangle, this.ForeColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+            TextRenderer.DrawText(pevent.Graphics, this.Text, this.Font, this.ClientRectangle, this.ForeColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
         }
 
         protected override void OnMouseHover(System.EventArgs e)

@@ -38,10 +38,10 @@ namespace GALSATOR.ET.UM.UM001
             // Inflating by zero returns a copy of the full client rectangle. No pixel is held
             // back, because this button has no frame.
             Rectangle drawRect = Rectangle.Inflate(this.ClientRectangle, 0, 0);
-            SolidBrush backFill = new SolidBrush(this.BackColor);
+            using SolidBrush backFill = new SolidBrush(this.BackColor);
             pevent.Graphics.FillRectangle(backFill, drawRect);
      
-            TextRenderer.DrawText(pevent.Graphics, this.Text, this.Font, pevent.ClipRectangle, this.ForeColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+            TextRenderer.DrawText(pevent.Graphics, this.Text, this.Font, this.ClientRectangle, this.ForeColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
         }
 
         protected override void OnMouseHover(System.EventArgs e)

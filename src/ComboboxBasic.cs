@@ -65,7 +65,10 @@ namespace GALSATOR.ET.UM.UM001
             e.Graphics.DrawLines(penBorder, arrays);
 
             if (SelectedIndex != -1)
-                e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), 3, 7);
+            {
+                using SolidBrush textBrush = new SolidBrush(this.ForeColor);
+                e.Graphics.DrawString(this.Text, this.Font, textBrush, 3, 7);
+            }
         }
 
         protected override void OnDrawItem(DrawItemEventArgs e)
@@ -87,7 +90,8 @@ namespace GALSATOR.ET.UM.UM001
                 e.Graphics.FillRectangle(brushBack, rect);
 
             Rectangle textRect = new Rectangle(e.Bounds.X + 1, e.Bounds.Y + 3, e.Bounds.Width - 1, e.Bounds.Height - 3);
-            e.Graphics.DrawString(itemText, Font, new SolidBrush(this.ForeColor), textRect);
+            using SolidBrush textBrush = new SolidBrush(this.ForeColor);
+            e.Graphics.DrawString(itemText, Font, textBrush, textRect);
         }
 
         protected override void OnSelectedIndexChanged(EventArgs e)
@@ -130,6 +134,15 @@ namespace GALSATOR.ET.UM.UM001
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                penBorder.Dispose();
+                penOver.Dispose();
+                penDown.Dispose();
+                brushSelected.Dispose();
+                brushFocus.Dispose();
+                brushBack.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -27,8 +27,8 @@ namespace GALSATOR.ET.UM.UM001
         /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
-            // The pen is created on every paint and not disposed.
-            Pen penBorder = new Pen(Color.FromArgb(207, 210, 211), 1);
+            // The pen is created on every paint and disposed after it.
+            using Pen penBorder = new Pen(Color.FromArgb(207, 210, 211), 1);
 
             // Width and height are reduced by one so the right and bottom edges fall inside the
             // client area, e.g. a 284 by 262 client draws from 0,0 to 283,261.

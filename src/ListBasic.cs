@@ -44,11 +44,12 @@ namespace GALSATOR.ET.UM.UM001
                 // The highlight is inset 3 pixels top and bottom, so a 30-pixel row gets a
                 // 24-pixel band, leaving a gap between adjacent selected rows.
                 Rectangle sel = new Rectangle(rowBounds.Left + 1, rowBounds.Top + 3, rowBounds.Width - 1, rowBounds.Height - 6);
-                e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(188, 231, 230)), sel);
+                using SolidBrush selBrush = new SolidBrush(Color.FromArgb(188, 231, 230));
+                e.Graphics.FillRectangle(selBrush, sel);
             }
 
             TextRenderer.DrawText(e.Graphics, e.SubItem.Text, this.Font, rectangle, SystemColors.WindowText, TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter | TextFormatFlags.WordEllipsis);
-            Pen mypen = new Pen(Color.FromArgb(207, 207, 207), 1);
+            using Pen mypen = new Pen(Color.FromArgb(207, 207, 207), 1);
             // The separator is drawn on the last pixel row inside the bounds, so it is not painted
             // over by the next row.
             e.Graphics.DrawLine(mypen, rowBounds.Left, rowBounds.Bottom - 1, rowBounds.Right, rowBounds.Bottom - 1);

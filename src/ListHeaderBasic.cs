@@ -47,12 +47,13 @@ namespace GALSATOR.ET.UM.UM001
             if (e.Item.Selected)
             {
                 Rectangle sel = new Rectangle(rowBounds.Left + 1, rowBounds.Top + 3, rowBounds.Width - 1, rowBounds.Height - 6);
-                e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(188, 231, 230)), sel);
+                using SolidBrush selBrush = new SolidBrush(Color.FromArgb(188, 231, 230));
+                e.Graphics.FillRectangle(selBrush, sel);
             }
 
             TextRenderer.DrawText(e.Graphics, e.SubItem.Text, this.Font, rectangle, SystemColors.WindowText, TextFormatFlags.HorizontalCenter | TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter | TextFormatFlags.WordEllipsis);
 
-            Pen mypen = new Pen(Color.FromArgb(236, 236, 236), 1);
+            using Pen mypen = new Pen(Color.FromArgb(236, 236, 236), 1);
             e.Graphics.DrawRectangle(mypen, e.Bounds);
         }
 
@@ -62,8 +63,9 @@ namespace GALSATOR.ET.UM.UM001
             // the given size, so the right and bottom edges would otherwise fall outside the
             // header cell.
             Rectangle rowBounds = new Rectangle(e.Bounds.X, e.Bounds.Y, e.Bounds.Width - 1, e.Bounds.Height - 1);
-            Pen pen = new Pen(Color.FromArgb(207, 207, 207), 1);
-            e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(242, 242, 242)), rowBounds);
+            using Pen pen = new Pen(Color.FromArgb(207, 207, 207), 1);
+            using SolidBrush headerBrush = new SolidBrush(Color.FromArgb(242, 242, 242));
+            e.Graphics.FillRectangle(headerBrush, rowBounds);
             e.Graphics.DrawRectangle(pen, rowBounds);
             
             Rectangle bounds = e.Bounds;

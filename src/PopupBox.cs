@@ -30,9 +30,16 @@ namespace GALSATOR.ET.UM.UM001
         {
             if (form1 == null)
             {
-                form1 = new FrmMessage("", description, mode);
-                form1.frm = form2;
-                form1.ShowDialog(form2);
+                using (FrmMessage msgfrm = new FrmMessage("", description, mode))
+                {
+                    form1 = msgfrm;
+                    form1.frm = form2;
+                    form1.ShowDialog(form2);
+                    if (form1 == msgfrm)// 사용자가 직접 닫음
+                    {
+                        form1 = null;
+                    }
+                }
             }
         }
 
@@ -45,8 +52,8 @@ namespace GALSATOR.ET.UM.UM001
         }
 
         /// <summary>
-        /// Clearing form1 after Close lets the next Show open a new message; this form is not
-        /// disposed here.
+        /// Clearing form1 after Close lets the next Show open a new message; Show disposes the
+        /// form once its dialog returns.
         /// </summary>
         public static void delete()
         {

@@ -88,7 +88,7 @@ namespace GALSATOR.ET.UM.UM001
             TreeNodeOrganic node = (TreeNodeOrganic)e.Node;
 
             float[] dashValues = { 1, 1 };
-            Pen blackPen = new Pen(Color.FromArgb(200, 200, 200), 1);
+            using Pen blackPen = new Pen(Color.FromArgb(200, 200, 200), 1);
             blackPen.DashPattern = dashValues;
 
             if (node.nodeType == 1)
@@ -107,7 +107,8 @@ namespace GALSATOR.ET.UM.UM001
                 if (e.Node == e.Node.TreeView.SelectedNode)
                 { 
                     fore = SystemColors.HighlightText;
-                    e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(188, 231, 230)), fRect);
+                    using SolidBrush selBrush = new SolidBrush(Color.FromArgb(188, 231, 230));
+                    e.Graphics.FillRectangle(selBrush, fRect);
                 }
                 else
                 { 
@@ -124,7 +125,7 @@ namespace GALSATOR.ET.UM.UM001
                 else
                     img = imgPlus;
 
-                Graphics graph = Graphics.FromImage(img);
+                using Graphics graph = Graphics.FromImage(img);
                 IntPtr bitMapDc = graph.GetHdc();
 
 
@@ -144,7 +145,8 @@ namespace GALSATOR.ET.UM.UM001
                 }
                 else
                 {
-                    e.Graphics.DrawImage(CropToCircle(node.imgPhoto), new Rectangle(e.Node.Bounds.Location + new Size(PicRect.Location), PicRect.Size));
+                    using Image photo = CropToCircle(node.imgPhoto);
+                    e.Graphics.DrawImage(photo, new Rectangle(e.Node.Bounds.Location + new Size(PicRect.Location), PicRect.Size));
                 }
 
 
@@ -152,7 +154,8 @@ namespace GALSATOR.ET.UM.UM001
                 e.Graphics.DrawImage(statusImage, new Rectangle(e.Node.Bounds.Location + new Size(StatusRect.Location), StatusRect.Size));
 
                 Font font = this.Font;
-                e.Graphics.DrawString(e.Node.Text, font, new SolidBrush(this.ForeColor), new Rectangle(e.Node.Bounds.Location + new Size(TextRect.Location), TextRect.Size), stringFormat);
+                using SolidBrush textBrush = new SolidBrush(this.ForeColor);
+                e.Graphics.DrawString(e.Node.Text, font, textBrush, new Rectangle(e.Node.Bounds.Location + new Size(TextRect.Location), TextRect.Size), stringFormat);
 
 
 
@@ -205,7 +208,8 @@ namespace GALSATOR.ET.UM.UM001
                 if (e.Node == e.Node.TreeView.SelectedNode)
                 { 
                     fore = SystemColors.HighlightText;
-                    e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(188, 231, 230)), fRect);
+                    using SolidBrush selBrush = new SolidBrush(Color.FromArgb(188, 231, 230));
+                    e.Graphics.FillRectangle(selBrush, fRect);
                 }
                 else
                 { 
@@ -218,7 +222,7 @@ namespace GALSATOR.ET.UM.UM001
                 if (e.Node.IsExpanded) img = imgMinus;
                 else img = imgPlus;
 
-                Graphics graph = Graphics.FromImage(img);
+                using Graphics graph = Graphics.FromImage(img);
                 IntPtr bitMapDc = graph.GetHdc();
 
 
@@ -227,7 +231,8 @@ namespace GALSATOR.ET.UM.UM001
                 e.Graphics.DrawImage(img, signal);
 
                 Font font = this.Font;
-                e.Graphics.DrawString(e.Node.Text, font, new SolidBrush(this.ForeColor), new Rectangle(e.Node.Bounds.Location + new Size(TextGroupRect.Location), TextGroupRect.Size), stringFormat);
+                using SolidBrush textBrush = new SolidBrush(this.ForeColor);
+                e.Graphics.DrawString(e.Node.Text, font, textBrush, new Rectangle(e.Node.Bounds.Location + new Size(TextGroupRect.Location), TextGroupRect.Size), stringFormat);
 
                 // Group guides use a fixed 31-pixel offset. E.g. Level 1 at X 40: vertical at 9,
                 // and a stub from 9 to 22 at y+15.

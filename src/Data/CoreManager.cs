@@ -393,8 +393,10 @@ namespace GALSATOR.ET.UM.UM001.Data
                 timer.Tick += new EventHandler(checkPcIdle);
                 timer.Start();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogWriter.LogWrite("Error CoreManager= " + ex);
+                throw;
             }
         }
 
@@ -516,9 +518,9 @@ namespace GALSATOR.ET.UM.UM001.Data
                         textMessage.process();
                         if (textMessage.message == null)
                         {
-                            if (_ChatRoomTarget.ContainsKey(textMessage.message.chatRoomID))
+                            if (textMessage.ci != null && _ChatRoomTarget.ContainsKey(textMessage.ci))
                             {
-                                ((FrmTalk)(object)_ChatRoomTarget[textMessage.message.chatRoomID]).resultSendTextMessage("", "", 0);
+                                ((FrmTalk)(object)_ChatRoomTarget[textMessage.ci]).resultSendTextMessage("", "", 0);
                             }
                         }
                         else
@@ -2138,10 +2140,13 @@ namespace GALSATOR.ET.UM.UM001.Data
             {
                 foreach (OrganizationData data in chatRoomData.orgList)
                 {
-                    if (data.userName == username || isUser)//실시간 받은 username
+                    if (data.userName == username || isUser)//실시간 받은 username, 내 상태는 열린 모든 대화방에
                     {
-                        data.presence = ps;
-                        data.online = ol;
+                        if (data.userName == username)
+                        {
+                            data.presence = ps;
+                            data.online = ol;
+                        }
                         if (_ChatRoomTarget.ContainsKey(chatRoomData.chatRoom_Id))
                         {
                             ((FrmTalk)(object)_ChatRoomTarget[chatRoomData.chatRoom_Id]).Invoke(((FrmTalk)(object)_ChatRoomTarget[chatRoomData.chatRoom_Id]).updateUser, username, ps, ol);
@@ -2171,7 +2176,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                 }
                 try
                 {
-                    foreach (ChatRoomData chatRoomData in _chatRoomDataManager._chatRoomDataList)
+                    foreach (ChatRoomData chatRoomData in _chatRoomDataManager._chatRoomDataList.ToArray())
                     {
                         if (_ChatRoomTarget.ContainsKey(chatRoomData.chatRoom_Id))
                         {
@@ -2379,7 +2384,6 @@ namespace GALSATOR.ET.UM.UM001.Data
             UtilHttpSendFile httpRequest = new UtilHttpSendFile();
             response = httpRequest.getSafList(url);
 
-            MessageBox.Show(response);
             if (response == null || response.Length == 0)
             {
             }

@@ -104,8 +104,11 @@ namespace GALSATOR.ET.UM.UM001.Data
         {
             createDbFile();
 
-            // Each call replaces sqliteConn with a new connection, so a previously opened one and
-            // any transaction started on it are no longer reachable through this object.
+            // Each call replaces sqliteConn with a new connection; the previous one is closed first.
+            if (sqliteConn != null)
+            {
+                sqliteConn.Dispose();
+            }
             sqliteConn = new SQLiteConnection(ConnectionString);
 
             if (sqliteConn.State != System.Data.ConnectionState.Open)

@@ -58,9 +58,8 @@ namespace GALSATOR.ET.UM.UM001.Protocol
             message.isSave = 0;
             message.time = long.Parse(((JValue)jsonObject["data"]["ts"]).ToString());
             message.duration = 0;
-            // The sender joins the recipient list so a reply reaches them; Contains is a substring
-            // test, so "ab" already counts as present in "abc".
-            if (!message.to.Contains(message.from))
+            // The sender joins the recipient list so a reply reaches them.
+            if (Array.IndexOf(message.to.Split(','), message.from) < 0)
             {
                 message.to = message.to + "," + message.from;
             }

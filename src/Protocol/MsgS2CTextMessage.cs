@@ -6,13 +6,15 @@ namespace GALSATOR.ET.UM.UM001.Protocol
 {
     /// <summary>
     /// Parses the server's reply to a text or file message this client sent; message stays null
-    /// whenever rst is not 0.
+    /// whenever rst is not 0, and ci then names the room.
     /// </summary>
     class MsgS2CTextMessage
     {
         private String msg;
 
         public MessageInfo message;
+
+        public string ci;
 
         public MsgS2CTextMessage(String msg)
         {
@@ -32,6 +34,7 @@ namespace GALSATOR.ET.UM.UM001.Protocol
 
             // result
             int rst = int.Parse(((JValue)jsonObject["result"]["rst"]).ToString());
+            ci = (string)jsonObject["data"]["ci"];
             if (rst != 0)
             {
                 return;

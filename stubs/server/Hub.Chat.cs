@@ -110,13 +110,13 @@ public partial class Hub
     }
 
     /*
-    TextMessageResponse (10): {"result":..,"data":{"ci","mi","smi","ts","ur"}}
+    TextMessageResponse (10): {"result":..,"data":{"ci","mi","smi","ts","ur"}}; no such room or not a member: rst 1, data {"ci"}
     CallEcho (19): {"result":..,"data":<MsgJson's data>}
     */
     void SendInRoom(Session s, string ci, string recipients, int type, Msg m, int evt)
     {
         var r = RoomFor(s, ci, recipients, type);
-        if (r == null || !r.Members.Contains(s.User)) { s.Event(evt, Fail(1, "대화방이 없습니다."), 1); return; }
+        if (r == null || !r.Members.Contains(s.User)) { var fail = Fail(1, "대화방이 없습니다."); fail["data"]["ci"] = ci; s.Event(evt, fail, 1); return; }
         m.Smi = NewId();
         m.RoomId = r.Id;
         m.From = s.User;

@@ -145,6 +145,25 @@ namespace UM001.Tests
             }
         }
 
+        // The server refuses a message (the room is gone there): the window marks it failed.
+        [Fact]
+        public void RefusedMessageIsMarkedFailedInItsWindow()
+        {
+            Me();
+            using (Peer lee = new Peer("leesy", "lee1234"))
+            {
+                FrmTalk t = ChatWith("leesy");
+                string refused = "{\"result\":{\"rst\":1,\"rm\":\"대화방이 없습니다.\"},\"data\":{\"ci\":\"" + t._RoomID + "\"}}";
+                Assert.Equal("전송 실패", Ui.Run(() =>
+                {
+                    Type(t, "아직 계세요?");// its real answer waits behind this call on the UI thread
+                    Call(Client.Core, "uMThread", 10, (CoreManager.KmxErrorCode)1, refused, refused.Length);
+                    return F<Dictionary<string, string>>(t, "_state").Values.Last();
+                }));
+                Wait.Until(() => Row(t._RoomID) != null);// the room list's refresh after that answer
+            }
+        }
+
         [Fact]
         public void ReadingDropsTheCountsOnBothSides()
         {

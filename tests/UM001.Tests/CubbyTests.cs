@@ -141,12 +141,9 @@ namespace UM001.Tests
             Wait.Until(() => (talk = Ui.Find<FrmTalk>()) != null && Ui.Run(() => (lst = Client.Field<ListBox>(talk, "lstMsg")).Items.Count) > 0);
             Ui.Run(() => lst.SelectedItem = lst.Items.Cast<MessageInfo>().Single(m => m.text == "회의록 보관 바랍니다"));
             talk.BeginInvoke(new Action(() => Client.Field<ToolStripMenuItem>(talk, "menuSave").PerformClick()));
-            // CoreManager.saveMsg shows the server's answer in a modal MessageBox: close it.
-            Form answer = null;
-            Wait.Until(() => (answer = Ui.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm"))) != null);
-            answer.Invoke(new Action(answer.Close));
             FrmMessage saved = null;
             Wait.Until(() => (saved = Ui.Find<FrmMessage>()) != null);
+            Assert.DoesNotContain(Ui.Run(() => Application.OpenForms.Cast<Form>().ToList()), f => f.GetType().Name == "MessageBoxForm");// no raw server answer
             Assert.Equal("보관함에 저장되었습니다.", Ui.Run(() => Client.Field<Label>(saved, "lblDescription").Text));
             Ui.Run(() => Client.Field<Button>(saved, "btnOk").PerformClick());
             Press(box, "btnRefresh");

@@ -151,6 +151,32 @@ namespace UM001.Tests
             }
         }
 
+        // My presence from my other session changes no colleague's presence in the rooms.
+        [Fact]
+        public void MyPresenceFromMyOtherSessionLeavesTheRoomsColleaguesAsTheyAre()
+        {
+            Client.Close();
+            using (Peer lee = new Peer("leesy", "lee1234"))
+            {
+                lee.Call("KmxSendCreateChatRoom", "kimmj", 0);
+                string ci = (string)lee.WaitEvent(17)["data"]["ci"];
+                lee.Call("KmxSendTextMessageUM", "kimmj", "회진 전에", ci, "회진 전에", "1", 0, 1, 0);
+                lee.WaitEvent(10);
+                Client.SignIn("kimmj", "kim1234");
+                TreeViewOrganic tree = F<TreeViewOrganic>(Client.Core.mTargetOrganic, "treeOrg");
+                ChatRoomData room = null;
+                Wait.Until(() => (room = Ui.Run(() => Client.Core.getChatRoom(ci))) != null && Ui.Run(() => Find(tree.Nodes, "kimmj")) != null);
+                OrganizationData leeInRoom = room.orgList.Single(o => o.userName == "leesy");
+                int presence = leeInRoom.presence;
+                using (Peer me = new Peer("kimmj", "kim1234"))
+                {
+                    me.Call("KmxSendPresenceUpdate", 8);
+                    Wait.Until(() => Ui.Run(() => Find(tree.Nodes, "kimmj").status) == 5);
+                }
+                Assert.Equal(presence, leeInRoom.presence);
+            }
+        }
+
         [Fact]
         public void ChartQueriesKeepOrderLevelsAndMembership()
         {

@@ -3,6 +3,9 @@ using GALSATOR.ET.UM.UM001.Data;
 using GALSATOR.ET.UM.UM001.Protocol;
 using GALSATOR.ET.UM.UM001.Util;
 using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -30,6 +33,33 @@ namespace UM001.Tests
             Wait.Until(() => Ui.Run(() => status.Text.Contains("실패")));
             Assert.Null(Client.Main);
             Assert.True(Ui.Run(() => Client.Field<Button>(Client.Login, "btnLogin").Enabled));
+        }
+
+        // A repaint of part of a button draws its caption where a whole repaint does.
+        [Fact]
+        public void ButtonCaptionStaysCentredWhenOnlyPartIsRepainted()
+        {
+            Ui.Run(() =>
+            {
+                foreach (Button button in new Button[] { new ButtonPopupBorder { Text = "로그인" }, new ButtonPopupColor { Text = "확인" } })
+                {
+                    button.Size = new Size(120, 30);
+                    Assert.Equal(Paint(button, button.ClientRectangle), Paint(button, new Rectangle(0, 0, 60, 30)));
+                    button.Dispose();
+                }
+            });
+        }
+
+        private static string Paint(Control control, Rectangle clip)
+        {
+            using (Bitmap bitmap = new Bitmap(control.Width, control.Height))
+            {
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                {
+                    control.GetType().GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { new PaintEventArgs(graphics, clip) });
+                }
+                return string.Join(",", Enumerable.Range(0, bitmap.Width * bitmap.Height).Select(i => bitmap.GetPixel(i % bitmap.Width, i / bitmap.Width).ToArgb()));
+            }
         }
 
         [Fact]
