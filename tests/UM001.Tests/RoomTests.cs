@@ -62,7 +62,7 @@ namespace UM001.Tests
                 Wait.Until(() => !Users(talk).Contains("parkjh"));
                 Wait.Until(() => Row(ci).Contains("(2)"));
 
-                Confirm(() => Client.Field<Button>(talk, "btnLeave").PerformClick());
+                SignInTests.ClickForPopup(talk, "btnLeave");
                 lee.WaitEvent(46, j => (string)j["data"]["ci"] == ci && (string)j["data"]["unm"] == "kimmj");
                 Wait.Until(() => Row(ci) == null && !Client.Core._ChatRoomTarget.ContainsKey(ci));
                 Assert.True(talk.IsDisposed);
@@ -102,7 +102,7 @@ namespace UM001.Tests
             {
                 FrmTalk talk = Open(lee, "kimmj", 2);
                 string ci = talk._RoomID;
-                string[] shown = Confirm(() => Client.Field<Button>(talk, "btnExport").PerformClick()).Split('\n');
+                string[] shown = SignInTests.ClickForPopup(talk, "btnExport").Split('\n');
                 Assert.Equal("대화 내용을 내보냈습니다.", shown[0]);
                 Assert.StartsWith(ci + "_", Path.GetFileName(shown[1]));
                 Assert.EndsWith("] 이서연: 안녕하세요", File.ReadAllLines(shown[1]).Single());
@@ -211,20 +211,8 @@ namespace UM001.Tests
             FrmComm comm = (FrmComm)Client.Core.mTargetComm;
             ListView list = Client.Field<ListView>(comm, "lstRoom");
             Ui.Run(() => list.Items.Cast<ListViewItem>().Single(i => (string)i.Tag == ci).Selected = true);
-            Confirm(() => Client.Field<ToolStripMenuItem>(comm, "menuLeave").PerformClick());
+            SignInTests.ClickForPopup(comm, () => Client.Field<ToolStripMenuItem>(comm, "menuLeave").PerformClick());
             Wait.Until(() => Client.Core.getChatRoom(ci) == null);
-        }
-
-        /// <summary>Runs a click that opens a modal PopupBox; presses OK, returns its text.</summary>
-        private static string Confirm(Action click)
-        {
-            Ui.Run(() => Client.Main.BeginInvoke(click));
-            FrmMessage popup = null;
-            Wait.Until(() => (popup = Ui.Find<FrmMessage>()) != null);
-            string text = Ui.Run(() => Client.Field<Label>(popup, "lblDescription").Text);
-            Ui.Run(() => Client.Field<Button>(popup, "btnOk").PerformClick());
-            Wait.Until(() => Ui.Find<FrmMessage>() == null);
-            return text;
         }
 
         private static List<string> Users(FrmTalk talk)

@@ -157,7 +157,13 @@ namespace UM001.Tests
         /// <summary>Clicks a button whose handler shows a modal PopupBox; returns its text and closes it.</summary>
         internal static string ClickForPopup(Form form, string button)
         {
-            Ui.Run(() => form.BeginInvoke(new Action(() => Client.Field<Button>(form, button).PerformClick())));
+            return ClickForPopup(form, () => Client.Field<Button>(form, button).PerformClick());
+        }
+
+        /// <summary>Runs a click, posted to form, that opens a modal PopupBox; returns its text and closes it.</summary>
+        internal static string ClickForPopup(Form form, Action click)
+        {
+            Ui.Run(() => form.BeginInvoke(click));
             FrmMessage popup = null;
             Wait.Until(() => (popup = Ui.Find<FrmMessage>()) != null);
             string text = Ui.Run(() => Client.Field<Label>(popup, "lblDescription").Text);
