@@ -13,10 +13,9 @@ namespace GALSATOR.ET.UM.UM001.Util
     {
         private static readonly DateTime Jan1st1970 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-        private static string hosptalcode = "0";
-        private static string hosptalcode0 = "00";
-        private static string hosptalcode1 = "10";
-        private static string hosptalcode2 = "01";
+        private static string hospitalCode0 = "00";
+        private static string hospitalCode1 = "10";
+        private static string hospitalCode2 = "01";
 
         /// <summary>
         /// Returns a NUL-terminated UTF-8 copy of the string in unmanaged memory allocated with
@@ -57,9 +56,7 @@ namespace GALSATOR.ET.UM.UM001.Util
 
             // Bytes are collected first and decoded once, so multi-byte UTF-8 characters are not
             // split.
-            String result = System.Text.Encoding.UTF8.GetString(listBuffer.ToArray(), 0, listBuffer.Count);
-
-            return result;
+            return System.Text.Encoding.UTF8.GetString(listBuffer.ToArray(), 0, listBuffer.Count);
         }
 
         public static long CurrentTimeMillis()
@@ -84,7 +81,7 @@ namespace GALSATOR.ET.UM.UM001.Util
         /// Maps a hospital code to its display code; any code not listed, including null, gives an
         /// empty string.
         /// </summary>
-        public static string getHosptalDCode(string code)
+        public static string getHospitalDCode(string code)
         {
             string rststr = "";
             if (("00").Equals(code))
@@ -133,13 +130,13 @@ namespace GALSATOR.ET.UM.UM001.Util
         public static bool isHospitalView(string code)
         {
             bool isView = true;
-            if (hosptalcode0.Equals(code) || hosptalcode2.Equals(code))
+            if (hospitalCode0.Equals(code) || hospitalCode2.Equals(code))
             {
                 isView = false;
             }
             else
             {
-                isView = true; ;
+                isView = true;
             }
             return isView;
         }
@@ -150,19 +147,19 @@ namespace GALSATOR.ET.UM.UM001.Util
         /// </summary>
         public static string getReplaceUrl(string url)
         {
-            string ip = "talk.hospital.example";
-            string ip2 = "talk2.hospital.example";
+            string host = "talk.hospital.example";
+            string host2 = "talk2.hospital.example";
 
             string HospitalCode = UtilConfig.GetSetting(Application.ExecutablePath, "HOSPITAL");
-            if (hosptalcode0.Equals(HospitalCode) || hosptalcode1.Equals(HospitalCode) || hosptalcode2.Equals(HospitalCode))
+            if (hospitalCode0.Equals(HospitalCode) || hospitalCode1.Equals(HospitalCode) || hospitalCode2.Equals(HospitalCode))
             {
                 return url;
             }
             else
             {
-                if (url.Contains(ip))
+                if (url.Contains(host))
                 {
-                    url = url.Replace(ip, ip2);
+                    url = url.Replace(host, host2);
                 }
             }
             return url;
@@ -177,7 +174,7 @@ namespace GALSATOR.ET.UM.UM001.Util
             string url = "https://talk.hospital.example:443";
             string url2 = "https://talk2.hospital.example:443";
             string HospitalCode = UtilConfig.GetSetting(Application.ExecutablePath, "HOSPITAL");
-            if (hosptalcode0.Equals(HospitalCode) || hosptalcode1.Equals(HospitalCode) || hosptalcode2.Equals(HospitalCode))
+            if (hospitalCode0.Equals(HospitalCode) || hospitalCode1.Equals(HospitalCode) || hospitalCode2.Equals(HospitalCode))
             {
                 return url;
             }
@@ -190,9 +187,9 @@ namespace GALSATOR.ET.UM.UM001.Util
         /// <summary>
         /// True for any code other than "00", "10" and "01".
         /// </summary>
-        public static bool isHosptal(string code)
+        public static bool isHospital(string code)
         {
-            if (hosptalcode0.Equals(code) || hosptalcode1.Equals(code) || hosptalcode2.Equals(code))
+            if (hospitalCode0.Equals(code) || hospitalCode1.Equals(code) || hospitalCode2.Equals(code))
             {
                 return false;
             }
@@ -214,10 +211,7 @@ namespace GALSATOR.ET.UM.UM001.Util
             }
             UtilHttpSendFile http = new UtilHttpSendFile();
             _url = UtilCore.getReplaceUrl(_url);
-            Image img = http.ImageDownload(_url);
-            if(img == null) return null;
-            
-            return img;
+            return http.ImageDownload(_url);
 
         }
 
