@@ -420,8 +420,8 @@ namespace GALSATOR.ET.UM.UM001.Data
                         loginMsg.process();
                         if (loginMsg.rst == 0)
                         {
-                            DataBaseManager.getInstance().allUserDB();
-                            DataBaseManager.getInstance().allUserDB();
+                            DataBaseManager.getInstance().clearChatRoomDB();
+                            DataBaseManager.getInstance().clearChatRoomDB();
                             UtilConfig.SetSetting(Application.ExecutablePath, "OWNER", loginMsg.username);
                             init();
                         }
@@ -2010,7 +2010,7 @@ namespace GALSATOR.ET.UM.UM001.Data
             {
                 return "호출";
             }
-            else if (message.messageType == MessageInfo.TYPE_POTO_MESSAGE)
+            else if (message.messageType == MessageInfo.TYPE_PHOTO_MESSAGE)
             {
                 return "사진";
             }
@@ -2471,8 +2471,8 @@ namespace GALSATOR.ET.UM.UM001.Data
             }
 
             _myListManager.userName = userName;
-            groupListRequest(_myListManager.geGrouptLastDate());
-            getGroupUserList(userName, 0, _myListManager.geUserLastDate());
+            groupListRequest(_myListManager.getGroupLastDate());
+            getGroupUserList(userName, 0, _myListManager.getUserLastDate());
             readMessageCountRequest();
         }
 

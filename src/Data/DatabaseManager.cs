@@ -70,7 +70,6 @@ namespace GALSATOR.ET.UM.UM001.Data
             }
             catch(Exception e)
             {
-                ;
             }
 
             return result;
@@ -92,7 +91,6 @@ namespace GALSATOR.ET.UM.UM001.Data
             }
             catch(Exception e)
             {
-                ;
             }   
         }
 
@@ -131,7 +129,7 @@ namespace GALSATOR.ET.UM.UM001.Data
 
         }
 
-        public void colseDb()
+        public void closeDb()
         {
             sqliteConn.Close();
         }
@@ -246,7 +244,7 @@ namespace GALSATOR.ET.UM.UM001.Data
             string query = "CREATE TABLE IF NOT EXISTS " +
                 DatabaseColumn.TChatRoom.TABLE_NAME + " (" +
                 DatabaseColumn.TChatRoom.chatRoom_Id + " VARCHAR(100) NOT NULL , " +
-                DatabaseColumn.TMyListUser.ownerId + " VARCHAR(30) NOT NULL, " +
+                DatabaseColumn.TChatRoom.ownerId + " VARCHAR(30) NOT NULL, " +
                 DatabaseColumn.TChatRoom.chatRoom_Name + " TEXT, " +
                 DatabaseColumn.TChatRoom.local_chatRoom_Id + " VARCHAR(30), " +
                 DatabaseColumn.TChatRoom.participant_list + " TEXT, " +
@@ -279,7 +277,6 @@ namespace GALSATOR.ET.UM.UM001.Data
             }
             catch (Exception e)
             {
-                ;
             }
 
             return result;
@@ -321,9 +318,9 @@ namespace GALSATOR.ET.UM.UM001.Data
         }
 
         /// <summary>
-        /// Despite the name, this clears only the chat room table; other tables keep their rows.
+        /// Clears only the chat room table; other tables keep their rows.
         /// </summary>
-        public void allUserDB()
+        public void clearChatRoomDB()
         {
             openDb();
 

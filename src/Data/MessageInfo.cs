@@ -15,7 +15,7 @@ namespace GALSATOR.ET.UM.UM001.Data
     // 32 : 초대/퇴장
     // 64 : 파일
     public static int TYPE_ONLY_TEXT = 1;
-    public static int TYPE_POTO_MESSAGE = 8;
+    public static int TYPE_PHOTO_MESSAGE = 8;
     public static int TYPE_VIDEO_MESSAGE = 16;
     public static int TYPE_INVITE_LEAVE_MESSAGE = 32;
     public static int TYPE_FILE = 64;

@@ -15,12 +15,12 @@ namespace GALSATOR.ET.UM.UM001.Data
             _messageInfoList = new List<MessageInfo>();
         }
 
-        public void addChatRoomData(MessageInfo data)
+        public void addMessageInfo(MessageInfo data)
         {
             _messageInfoList.Add(data);
         }
 
-        public List<MessageInfo> getChatRoomDataList()
+        public List<MessageInfo> getMessageInfoList()
         {
             return _messageInfoList;
         }

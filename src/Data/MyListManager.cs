@@ -159,7 +159,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                 SQLiteCommand cmd = DataBaseManager.getInstance().sqlSelectedCommand(query);
                 int result = Convert.ToInt32(cmd.ExecuteScalar());
 
-                duplication = result > 0 ? true : false;
+                duplication = result > 0;
                 Console.WriteLine("mylist getGroupLastDate = " + result);
             return duplication;
         }
@@ -231,7 +231,7 @@ namespace GALSATOR.ET.UM.UM001.Data
         /// Returns an empty string when the database file is missing or the owner has no groups,
         /// since max() then yields NULL and ToString gives "".
         /// </summary>
-        public string geGrouptLastDate()
+        public string getGroupLastDate()
         {
             if(!DataBaseManager.getInstance().isExistsDb())
             {
@@ -254,9 +254,9 @@ namespace GALSATOR.ET.UM.UM001.Data
         }
         
         /// <summary>
-        /// Same rules as geGrouptLastDate, applied to the members table.
+        /// Same rules as getGroupLastDate, applied to the members table.
         /// </summary>
-        public string geUserLastDate()
+        public string getUserLastDate()
         {
             if (!DataBaseManager.getInstance().isExistsDb())
             {

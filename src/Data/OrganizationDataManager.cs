@@ -412,7 +412,7 @@ namespace GALSATOR.ET.UM.UM001.Data {
       cmd.Parameters.Add(new SQLiteParameter("@deptCd", targetDeptcd));
       cmd.Parameters.Add(new SQLiteParameter("@userId", userid));
       var count = Convert.ToInt32(cmd.ExecuteScalar());
-      isInclude = count > 0 ? true : false;
+      isInclude = count > 0;
       System.Console.WriteLine("mylist getGroupLastDate = "+count);
     
       return isInclude;
@@ -454,7 +454,7 @@ namespace GALSATOR.ET.UM.UM001.Data {
       if (departmentId == null || departmentId.Length == 0 ) {
         // hospitalSel and hpDcode are computed here but do not feed into the query below.
         string hospitalSel = UtilConfig.GetSetting(System.Windows.Forms.Application.ExecutablePath , "HOSPITAL");
-        var hpDcode = UtilCore.getHosptalDCode(hospitalSel);
+        var hpDcode = UtilCore.getHospitalDCode(hospitalSel);
         // 최상위 부서 조회.
         var query = "select * from T_OrgDept  where parentDeptCd = '0001' order by displayOrder , deptName ";
         var cmd = DataBaseManager.getInstance().sqlSelectedCommand(query);
@@ -482,10 +482,10 @@ namespace GALSATOR.ET.UM.UM001.Data {
 
         while (rdr.Read())
         {
-          OrganizationData dataDept = getOrgUser(rdr);
+          OrganizationData dataUser = getOrgUser(rdr);
   
-          dataDept.depth = level;
-          organizationData.Add(dataDept);
+          dataUser.depth = level;
+          organizationData.Add(dataUser);
         }
         rdr.Close();
         
@@ -516,10 +516,10 @@ namespace GALSATOR.ET.UM.UM001.Data {
 
         while (hqRdr.Read())
         {
-          OrganizationData dataDept = getOrgUser(hqRdr);
+          OrganizationData dataUser = getOrgUser(hqRdr);
   
-          dataDept.depth = level;
-          organizationData.Add(dataDept);
+          dataUser.depth = level;
+          organizationData.Add(dataUser);
         }
         hqRdr.Close();
       }
@@ -569,8 +569,8 @@ namespace GALSATOR.ET.UM.UM001.Data {
 
        while (rdr.Read())
         {
-        OrganizationData dataDept = getSearchData(rdr);
-         organizationData.Add(dataDept);
+        OrganizationData dataUser = getSearchData(rdr);
+         organizationData.Add(dataUser);
         }
       rdr.Close();
       
@@ -582,23 +582,23 @@ namespace GALSATOR.ET.UM.UM001.Data {
     /// The ids are spliced into an IN list by UtilCore.getInQuery. The result is one comma-joined
     /// string of nicknames, or "" when nothing matches.
     /// </summary>
-    public String getUserName(String usreid) {
-      String usreName = "";
+    public String getUserName(String userIds) {
+      String nickNames = "";
       var query = " select GROUP_CONCAT(nickname ,',') as nickName from t_orguser where username in ( "
-          + UtilCore.getInQuery(usreid) +")";
+          + UtilCore.getInQuery(userIds) +")";
       var cmd = DataBaseManager.getInstance().sqlSelectedCommand(query);
       var rdr = cmd.ExecuteReader();
 
       while (rdr.Read())
       {
-        usreName = rdr[DatabaseColumn.TOrgUser.nickName].ToString().Trim();
+        nickNames = rdr[DatabaseColumn.TOrgUser.nickName].ToString().Trim();
       }
       rdr.Close();
       
-      return usreName;
+      return nickNames;
     }
     
-    public List<OrganizationData> getOrgUserListData(String usreid) {
+    public List<OrganizationData> getOrgUserListData(String userIds) {
       List<OrganizationData> userIdList = new List<OrganizationData>();
       
       // The left join returns one row per membership, so a user in several departments appears
@@ -609,21 +609,21 @@ namespace GALSATOR.ET.UM.UM001.Data {
           +" from t_orguser left outer join "
           +" t_org "
           +" on t_orguser.username = t_org.username "
-          +" where t_orguser.username in ("+UtilCore.getInQuery(usreid) +") order by t_orguser.nickname ";
+          +" where t_orguser.username in ("+UtilCore.getInQuery(userIds) +") order by t_orguser.nickname ";
       var cmd = DataBaseManager.getInstance().sqlSelectedCommand(query);
       var rdr = cmd.ExecuteReader();
 
       while (rdr.Read())
       {
-        OrganizationData dataDept = getOrgUser(rdr);
+        OrganizationData dataUser = getOrgUser(rdr);
 
-        userIdList.Add(dataDept);
+        userIdList.Add(dataUser);
       }
       rdr.Close();
       return userIdList;
     }
     
-    public List<OrganizationData> getOrgListByUserId(String usreid) {
+    public List<OrganizationData> getOrgListByUserId(String userId) {
       List<OrganizationData> orgList = new List<OrganizationData>();
       
       // Rows are ordered by rooName with the mammyn = 1 row first. The reader stores mammYn in
@@ -633,13 +633,13 @@ namespace GALSATOR.ET.UM.UM001.Data {
         +" and t_orguser.username = @userId order by t_org.rooName, mammyn desc ";
       
       var cmd = DataBaseManager.getInstance().sqlSelectedCommand(query);
-      cmd.Parameters.Add(new SQLiteParameter("@userId", usreid));
+      cmd.Parameters.Add(new SQLiteParameter("@userId", userId));
       var rdr = cmd.ExecuteReader();
 
       while (rdr.Read())
       {
-        OrganizationData dataDept = getOrgUserByUserId(rdr);
-        orgList.Add(dataDept);
+        OrganizationData dataUser = getOrgUserByUserId(rdr);
+        orgList.Add(dataUser);
       }
       rdr.Close();
       return orgList;
@@ -648,7 +648,7 @@ namespace GALSATOR.ET.UM.UM001.Data {
     /// <summary>
     /// This marks every user offline in one statement. presence is left as it was.
     /// </summary>
-    public void setPresence() {
+    public void setAllOffline() {
       string updateQuery = "update "+DatabaseColumn.TOrgUser.TABLE_NAME+" set online = 0";
       DataBaseManager.getInstance().sqlCommandExecute(updateQuery);
     }
@@ -768,111 +768,111 @@ namespace GALSATOR.ET.UM.UM001.Data {
     }
     
     private OrganizationData getOrgUser(SQLiteDataReader rdr) {
-     OrganizationData dataDept = new OrganizationData();
+     OrganizationData dataUser = new OrganizationData();
   
-      dataDept.userName = rdr[DatabaseColumn.TOrgUser.userName].ToString().Trim();
-      dataDept.nickName = rdr[DatabaseColumn.TOrgUser.nickName].ToString().Trim();
-      dataDept.phoneNum = rdr[DatabaseColumn.TOrgUser.phoneNum].ToString().Trim();
-      dataDept.corpPhone = rdr[DatabaseColumn.TOrgUser.corpPhone].ToString().Trim();
-      dataDept.corpMobile = rdr[DatabaseColumn.TOrgUser.corpMobile].ToString().Trim();
-      dataDept.rank = rdr[DatabaseColumn.TOrgUser.rank].ToString().Trim();
-      dataDept.virtualUser = (int)rdr[DatabaseColumn.TOrgUser.virtualUser];
-      dataDept.realUser = rdr[DatabaseColumn.TOrgUser.realUser].ToString().Trim();
-      dataDept.deptCd = rdr[DatabaseColumn.TOrgUser.deptCd].ToString().Trim();
-      dataDept.selDeptLevel = rdr[DatabaseColumn.TOrgUser.selDeptLevel].ToString().Trim();
-      dataDept.picturlUrl = rdr[DatabaseColumn.TOrgUser.picturlUrl].ToString().Trim();
-      dataDept.picturlPath = rdr[DatabaseColumn.TOrgUser.picturlPath].ToString().Trim();
-      dataDept.updateDate = rdr[DatabaseColumn.TOrgUser.updateDate].ToString().Trim();
-      dataDept.presence = (int)rdr[DatabaseColumn.TOrgUser.presence];
-      dataDept.online = (int)rdr[DatabaseColumn.TOrgUser.online];
-      dataDept.rankCd = rdr[DatabaseColumn.TOrgUser.rankCd].ToString().Trim();
-      dataDept.entComYear = rdr[DatabaseColumn.TOrgUser.entComYear].ToString().Trim();
+      dataUser.userName = rdr[DatabaseColumn.TOrgUser.userName].ToString().Trim();
+      dataUser.nickName = rdr[DatabaseColumn.TOrgUser.nickName].ToString().Trim();
+      dataUser.phoneNum = rdr[DatabaseColumn.TOrgUser.phoneNum].ToString().Trim();
+      dataUser.corpPhone = rdr[DatabaseColumn.TOrgUser.corpPhone].ToString().Trim();
+      dataUser.corpMobile = rdr[DatabaseColumn.TOrgUser.corpMobile].ToString().Trim();
+      dataUser.rank = rdr[DatabaseColumn.TOrgUser.rank].ToString().Trim();
+      dataUser.virtualUser = (int)rdr[DatabaseColumn.TOrgUser.virtualUser];
+      dataUser.realUser = rdr[DatabaseColumn.TOrgUser.realUser].ToString().Trim();
+      dataUser.deptCd = rdr[DatabaseColumn.TOrgUser.deptCd].ToString().Trim();
+      dataUser.selDeptLevel = rdr[DatabaseColumn.TOrgUser.selDeptLevel].ToString().Trim();
+      dataUser.picturlUrl = rdr[DatabaseColumn.TOrgUser.picturlUrl].ToString().Trim();
+      dataUser.picturlPath = rdr[DatabaseColumn.TOrgUser.picturlPath].ToString().Trim();
+      dataUser.updateDate = rdr[DatabaseColumn.TOrgUser.updateDate].ToString().Trim();
+      dataUser.presence = (int)rdr[DatabaseColumn.TOrgUser.presence];
+      dataUser.online = (int)rdr[DatabaseColumn.TOrgUser.online];
+      dataUser.rankCd = rdr[DatabaseColumn.TOrgUser.rankCd].ToString().Trim();
+      dataUser.entComYear = rdr[DatabaseColumn.TOrgUser.entComYear].ToString().Trim();
       
       // These t_org columns are read inside try blocks because some callers join t_org and others
       // may not. A missing column or a NULL value falls back to "" or 0 instead of throwing.
       try {
-        dataDept.rooName = rdr[DatabaseColumn.TOrg.rooName].ToString().Trim();
+        dataUser.rooName = rdr[DatabaseColumn.TOrg.rooName].ToString().Trim();
       } catch (Exception) {
-        dataDept.rooName = "";
+        dataUser.rooName = "";
       }
       try {
-        dataDept.displayOrder = (int)rdr[DatabaseColumn.TOrg.displayOrder];
+        dataUser.displayOrder = (int)rdr[DatabaseColumn.TOrg.displayOrder];
       } catch (Exception){
-        dataDept.displayOrder = 0;
+        dataUser.displayOrder = 0;
       }
       try {
-        dataDept.rooCd = rdr[DatabaseColumn.TOrg.rooCd].ToString().Trim();
+        dataUser.rooCd = rdr[DatabaseColumn.TOrg.rooCd].ToString().Trim();
       } catch (Exception) {
-        dataDept.rooCd = "";
+        dataUser.rooCd = "";
       }
       
-      dataDept.departmentYN = 0;
+      dataUser.departmentYN = 0;
   
-      return dataDept;
+      return dataUser;
     }
     
     private OrganizationData getOrgUserByUserId(SQLiteDataReader rdr) {
-      OrganizationData dataDept = new OrganizationData();
+      OrganizationData dataUser = new OrganizationData();
   
-       dataDept.userName = rdr[DatabaseColumn.TOrgUser.userName].ToString().Trim();
-       dataDept.nickName = rdr[DatabaseColumn.TOrgUser.nickName].ToString().Trim();
-       dataDept.phoneNum = rdr[DatabaseColumn.TOrgUser.phoneNum].ToString().Trim();
-       dataDept.corpPhone = rdr[DatabaseColumn.TOrgUser.corpPhone].ToString().Trim();
-       dataDept.corpMobile = rdr[DatabaseColumn.TOrgUser.corpMobile].ToString().Trim();
-       dataDept.rank = rdr[DatabaseColumn.TOrgUser.rank].ToString().Trim();
-       dataDept.virtualUser = (int)rdr[DatabaseColumn.TOrgUser.virtualUser];
-       dataDept.realUser = rdr[DatabaseColumn.TOrgUser.realUser].ToString().Trim();
+       dataUser.userName = rdr[DatabaseColumn.TOrgUser.userName].ToString().Trim();
+       dataUser.nickName = rdr[DatabaseColumn.TOrgUser.nickName].ToString().Trim();
+       dataUser.phoneNum = rdr[DatabaseColumn.TOrgUser.phoneNum].ToString().Trim();
+       dataUser.corpPhone = rdr[DatabaseColumn.TOrgUser.corpPhone].ToString().Trim();
+       dataUser.corpMobile = rdr[DatabaseColumn.TOrgUser.corpMobile].ToString().Trim();
+       dataUser.rank = rdr[DatabaseColumn.TOrgUser.rank].ToString().Trim();
+       dataUser.virtualUser = (int)rdr[DatabaseColumn.TOrgUser.virtualUser];
+       dataUser.realUser = rdr[DatabaseColumn.TOrgUser.realUser].ToString().Trim();
        // selDeptLevel is filled from the department's deptLevel, not from the user's own column,
        // so that it matches the joined membership department.
-       dataDept.selDeptLevel = rdr[DatabaseColumn.TOrgDept.deptLevel].ToString().Trim();
-       dataDept.deptLevel = rdr[DatabaseColumn.TOrgDept.deptLevel].ToString().Trim();
-       dataDept.picturlUrl = rdr[DatabaseColumn.TOrgUser.picturlUrl].ToString().Trim();
-       dataDept.picturlPath = rdr[DatabaseColumn.TOrgUser.picturlPath].ToString().Trim();
-       dataDept.updateDate = rdr[DatabaseColumn.TOrgUser.updateDate].ToString().Trim();
-       dataDept.rooName = rdr[DatabaseColumn.TOrg.rooName].ToString().Trim();
-       dataDept.displayOrder = (int)rdr[DatabaseColumn.TOrg.displayOrder];
-       dataDept.presence = (int)rdr[DatabaseColumn.TOrgUser.presence];
-       dataDept.online = (int)rdr[DatabaseColumn.TOrgUser.online];
-       dataDept.rooCd = rdr[DatabaseColumn.TOrg.rooCd].ToString().Trim();
-       dataDept.rankCd = rdr[DatabaseColumn.TOrgUser.rankCd].ToString().Trim();
-       dataDept.entComYear = rdr[DatabaseColumn.TOrgUser.entComYear].ToString().Trim();
-       dataDept.departmentYN = (int)rdr[DatabaseColumn.TOrg.mammYn];
+       dataUser.selDeptLevel = rdr[DatabaseColumn.TOrgDept.deptLevel].ToString().Trim();
+       dataUser.deptLevel = rdr[DatabaseColumn.TOrgDept.deptLevel].ToString().Trim();
+       dataUser.picturlUrl = rdr[DatabaseColumn.TOrgUser.picturlUrl].ToString().Trim();
+       dataUser.picturlPath = rdr[DatabaseColumn.TOrgUser.picturlPath].ToString().Trim();
+       dataUser.updateDate = rdr[DatabaseColumn.TOrgUser.updateDate].ToString().Trim();
+       dataUser.rooName = rdr[DatabaseColumn.TOrg.rooName].ToString().Trim();
+       dataUser.displayOrder = (int)rdr[DatabaseColumn.TOrg.displayOrder];
+       dataUser.presence = (int)rdr[DatabaseColumn.TOrgUser.presence];
+       dataUser.online = (int)rdr[DatabaseColumn.TOrgUser.online];
+       dataUser.rooCd = rdr[DatabaseColumn.TOrg.rooCd].ToString().Trim();
+       dataUser.rankCd = rdr[DatabaseColumn.TOrgUser.rankCd].ToString().Trim();
+       dataUser.entComYear = rdr[DatabaseColumn.TOrgUser.entComYear].ToString().Trim();
+       dataUser.departmentYN = (int)rdr[DatabaseColumn.TOrg.mammYn];
        // deptCd and deptName come from t_orgdept, so they describe this membership's department
        // rather than the user's home deptCd.
-       dataDept.deptCd = rdr[DatabaseColumn.TOrgDept.deptCd].ToString().Trim();
-       dataDept.deptName = rdr[DatabaseColumn.TOrgDept.deptName].ToString().Trim();
+       dataUser.deptCd = rdr[DatabaseColumn.TOrgDept.deptCd].ToString().Trim();
+       dataUser.deptName = rdr[DatabaseColumn.TOrgDept.deptName].ToString().Trim();
 
-      return dataDept;
+      return dataUser;
     }
     
     private OrganizationData getOrgUserInfo(SQLiteDataReader rdr) {
-     OrganizationData dataDept = new OrganizationData();
+     OrganizationData dataUser = new OrganizationData();
   
-      dataDept.userName = rdr[DatabaseColumn.TOrgUser.userName].ToString().Trim();
-      dataDept.nickName = rdr[DatabaseColumn.TOrgUser.nickName].ToString().Trim();
-      dataDept.phoneNum = rdr[DatabaseColumn.TOrgUser.phoneNum].ToString().Trim();
-      dataDept.corpPhone = rdr[DatabaseColumn.TOrgUser.corpPhone].ToString().Trim();
-      dataDept.corpMobile = rdr[DatabaseColumn.TOrgUser.corpMobile].ToString().Trim();
-      dataDept.rank = rdr[DatabaseColumn.TOrgUser.rank].ToString().Trim();
-      dataDept.virtualUser = (int)rdr[DatabaseColumn.TOrgUser.virtualUser];
-      dataDept.realUser = rdr[DatabaseColumn.TOrgUser.realUser].ToString().Trim();
-      dataDept.deptCd = rdr[DatabaseColumn.TOrgUser.deptCd].ToString().Trim();
-      dataDept.selDeptLevel = rdr[DatabaseColumn.TOrgUser.selDeptLevel].ToString().Trim();
-      dataDept.picturlUrl = rdr[DatabaseColumn.TOrgUser.picturlUrl].ToString().Trim();
-      dataDept.picturlPath = rdr[DatabaseColumn.TOrgUser.picturlPath].ToString().Trim();
-      dataDept.updateDate = rdr[DatabaseColumn.TOrgUser.updateDate].ToString().Trim();
-      dataDept.rooName = rdr[DatabaseColumn.TOrg.rooName].ToString().Trim();
-      dataDept.displayOrder = (int)rdr[DatabaseColumn.TOrg.displayOrder];
-      dataDept.presence = (int)rdr[DatabaseColumn.TOrgUser.presence];
-      dataDept.online = (int)rdr[DatabaseColumn.TOrgUser.online];
-      dataDept.rooCd = rdr[DatabaseColumn.TOrg.rooCd].ToString().Trim();
-      dataDept.rankCd = rdr[DatabaseColumn.TOrgUser.rankCd].ToString().Trim();
-      dataDept.entComYear = rdr[DatabaseColumn.TOrgUser.entComYear].ToString().Trim();
-      dataDept.fullDeptName = rdr[DatabaseColumn.TOrgDept.fullDeptName].ToString().Trim();
+      dataUser.userName = rdr[DatabaseColumn.TOrgUser.userName].ToString().Trim();
+      dataUser.nickName = rdr[DatabaseColumn.TOrgUser.nickName].ToString().Trim();
+      dataUser.phoneNum = rdr[DatabaseColumn.TOrgUser.phoneNum].ToString().Trim();
+      dataUser.corpPhone = rdr[DatabaseColumn.TOrgUser.corpPhone].ToString().Trim();
+      dataUser.corpMobile = rdr[DatabaseColumn.TOrgUser.corpMobile].ToString().Trim();
+      dataUser.rank = rdr[DatabaseColumn.TOrgUser.rank].ToString().Trim();
+      dataUser.virtualUser = (int)rdr[DatabaseColumn.TOrgUser.virtualUser];
+      dataUser.realUser = rdr[DatabaseColumn.TOrgUser.realUser].ToString().Trim();
+      dataUser.deptCd = rdr[DatabaseColumn.TOrgUser.deptCd].ToString().Trim();
+      dataUser.selDeptLevel = rdr[DatabaseColumn.TOrgUser.selDeptLevel].ToString().Trim();
+      dataUser.picturlUrl = rdr[DatabaseColumn.TOrgUser.picturlUrl].ToString().Trim();
+      dataUser.picturlPath = rdr[DatabaseColumn.TOrgUser.picturlPath].ToString().Trim();
+      dataUser.updateDate = rdr[DatabaseColumn.TOrgUser.updateDate].ToString().Trim();
+      dataUser.rooName = rdr[DatabaseColumn.TOrg.rooName].ToString().Trim();
+      dataUser.displayOrder = (int)rdr[DatabaseColumn.TOrg.displayOrder];
+      dataUser.presence = (int)rdr[DatabaseColumn.TOrgUser.presence];
+      dataUser.online = (int)rdr[DatabaseColumn.TOrgUser.online];
+      dataUser.rooCd = rdr[DatabaseColumn.TOrg.rooCd].ToString().Trim();
+      dataUser.rankCd = rdr[DatabaseColumn.TOrgUser.rankCd].ToString().Trim();
+      dataUser.entComYear = rdr[DatabaseColumn.TOrgUser.entComYear].ToString().Trim();
+      dataUser.fullDeptName = rdr[DatabaseColumn.TOrgDept.fullDeptName].ToString().Trim();
            
-      dataDept.departmentYN = 0;
+      dataUser.departmentYN = 0;
   
-      return dataDept;
+      return dataUser;
     }
     
     /// <summary>
@@ -880,21 +880,21 @@ namespace GALSATOR.ET.UM.UM001.Data {
     /// slash-joined path that the query built.
     /// </summary>
     private OrganizationData getSearchData(SQLiteDataReader rdr) {
-      OrganizationData dataDept = new OrganizationData();
+      OrganizationData dataUser = new OrganizationData();
   
-       dataDept.userName = rdr[DatabaseColumn.TOrg.userName].ToString().Trim();
-       dataDept.nickName = rdr[DatabaseColumn.TOrgUser.nickName].ToString().Trim();
-       dataDept.deptCd = rdr[DatabaseColumn.TOrg.deptCd].ToString().Trim();
-       dataDept.presence = (int)rdr[DatabaseColumn.TOrgUser.presence];
-       dataDept.online = (int)rdr[DatabaseColumn.TOrgUser.online];
-       dataDept.picturlUrl = rdr[DatabaseColumn.TOrgUser.picturlUrl].ToString().Trim();
-       dataDept.picturlPath = rdr[DatabaseColumn.TOrgUser.picturlPath].ToString().Trim();
-       dataDept.fullDeptName = rdr["deptname"].ToString().Trim();
+       dataUser.userName = rdr[DatabaseColumn.TOrg.userName].ToString().Trim();
+       dataUser.nickName = rdr[DatabaseColumn.TOrgUser.nickName].ToString().Trim();
+       dataUser.deptCd = rdr[DatabaseColumn.TOrg.deptCd].ToString().Trim();
+       dataUser.presence = (int)rdr[DatabaseColumn.TOrgUser.presence];
+       dataUser.online = (int)rdr[DatabaseColumn.TOrgUser.online];
+       dataUser.picturlUrl = rdr[DatabaseColumn.TOrgUser.picturlUrl].ToString().Trim();
+       dataUser.picturlPath = rdr[DatabaseColumn.TOrgUser.picturlPath].ToString().Trim();
+       dataUser.fullDeptName = rdr["deptname"].ToString().Trim();
        
        
-       dataDept.departmentYN = 0;
+       dataUser.departmentYN = 0;
   
-      return dataDept;
+      return dataUser;
     }
 
   }
