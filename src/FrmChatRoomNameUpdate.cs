@@ -26,11 +26,11 @@ namespace GALSATOR.ET.UM.UM001
         /// <summary>
         /// 이름 변경 결과: 0 이면 닫고 아니면 알린다.
         /// </summary>
-        public void chatR0oomNameResult(int rst)
+        public void chatRoomNameResult(int rst)
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new Action<int>(chatR0oomNameResult), rst);
+                BeginInvoke(new Action<int>(chatRoomNameResult), rst);
                 return;
             }
             if (rst == 0)

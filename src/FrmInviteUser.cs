@@ -46,11 +46,11 @@ namespace GALSATOR.ET.UM.UM001
         /// <summary>
         /// 그 방이 이미 열려 있으면 앞으로 가져온다.
         /// </summary>
-        public void resultUnderplantChatRoom(FrmTalk talk)
+        public void resultExistingChatRoom(FrmTalk talk)
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new Action<FrmTalk>(resultUnderplantChatRoom), talk);
+                BeginInvoke(new Action<FrmTalk>(resultExistingChatRoom), talk);
                 return;
             }
             talk.Activate();

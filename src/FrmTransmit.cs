@@ -43,17 +43,17 @@ namespace GALSATOR.ET.UM.UM001
             }
             core.resultCreateChatRoom(ci, roomType);
             // 새 창이 보내야 내 메시지 줄이 생긴다(지난 대화 요청이 먼저 답해질 수 있다).
-            resultUnderplantChatRoom(Application.OpenForms.OfType<FrmTalk>().Last(t => t._RoomID == ci));
+            resultExistingChatRoom(Application.OpenForms.OfType<FrmTalk>().Last(t => t._RoomID == ci));
         }
 
         /// <summary>
         /// 이미 열린 방: 그 창이 보내게 하여 창에 보이게 한다.
         /// </summary>
-        public void resultUnderplantChatRoom(FrmTalk target)
+        public void resultExistingChatRoom(FrmTalk target)
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new Action<FrmTalk>(resultUnderplantChatRoom), target);
+                BeginInvoke(new Action<FrmTalk>(resultExistingChatRoom), target);
                 return;
             }
             target.forwardMessage(msg);

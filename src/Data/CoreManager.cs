@@ -334,7 +334,7 @@ namespace GALSATOR.ET.UM.UM001.Data
         #region Login
         public void loginCallback(KmxErrorCode result)
         {
-            ((Login)(object)mTargetLogin).loginResult((int)result);
+            ((Login)mTargetLogin).loginResult((int)result);
         }
         #endregion
 
@@ -344,7 +344,7 @@ namespace GALSATOR.ET.UM.UM001.Data
             Form main = mTargetMain;
             if (main != null)
             {
-                ((FrmMain)(object)main).logout();
+                ((FrmMain)main).logout();
             }
         }
         #endregion
@@ -432,7 +432,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         orgList.process();
                         if (mTargetOrganic != null)
                         {
-                            ((FrmOrganic)(object)mTargetOrganic).initOrgData();
+                            ((FrmOrganic)mTargetOrganic).initOrgData();
                         }
                         break;
 
@@ -441,7 +441,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         groupList.process();
                         if (isLogin)
                         {
-                            ((Login)(object)mTargetLogin).loginDataResult();
+                            ((Login)mTargetLogin).loginDataResult();
                         }
                         break;
 
@@ -450,7 +450,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         groupAdd.process();
                         if (mFrmMylistGroupAdd != null)
                         {
-                            ((FrmMylistGroupAdd)(object)mFrmMylistGroupAdd).groupResult(groupAdd.getGroupId(), groupAdd.rst);
+                            ((FrmMylistGroupAdd)mFrmMylistGroupAdd).groupResult(groupAdd.getGroupId(), groupAdd.rst);
                         }
                         break;
 
@@ -459,7 +459,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         groupUpdate.process();
                         if (mFrmMylistGroupAdd != null)
                         {
-                            ((FrmMylistGroupAdd)(object)mFrmMylistGroupAdd).groupNameUpdateResult(groupUpdate.rst);
+                            ((FrmMylistGroupAdd)mFrmMylistGroupAdd).groupNameUpdateResult(groupUpdate.rst);
                         }
                         break;
 
@@ -468,7 +468,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         groupDelete.process();
                         if (mTargetMyList != null)
                         {
-                            ((FrmMylist)(object)mTargetMyList).deleteGroup(groupDelete.gid, groupDelete.rst);
+                            ((FrmMylist)mTargetMyList).deleteGroup(groupDelete.gid, groupDelete.rst);
                         }
                         break;
 
@@ -482,7 +482,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         groupUserUpdate.process();
                         if (mTargetMyList != null)
                         {
-                            ((FrmMylist)(object)mTargetMyList).addMyList();
+                            ((FrmMylist)mTargetMyList).addMyList();
                         }
                         break;
 
@@ -490,22 +490,22 @@ namespace GALSATOR.ET.UM.UM001.Data
                         string focusedRoomId = null;
                         foreach (KeyValuePair<string, Form> pair in _ChatRoomTarget)
                         {
-                            if (((FrmTalk)(object)pair.Value).txInput.Focused)
+                            if (((FrmTalk)pair.Value).txInput.Focused)
                             {
-                                focusedRoomId = ((FrmTalk)(object)pair.Value)._RoomID;
+                                focusedRoomId = ((FrmTalk)pair.Value)._RoomID;
                             }
                         }
                         MsgS2CChatRoomList chatRoomList = new MsgS2CChatRoomList(dataStr, userName, _organizationManager, _chatRoomDataManager);
                         chatRoomList.process();
                         if (mTargetComm != null)
                         {
-                            ((FrmComm)(object)mTargetComm).resultChatRoomList(_chatRoomDataManager.getChatRoomDataList());
+                            ((FrmComm)mTargetComm).resultChatRoomList(_chatRoomDataManager.getChatRoomDataList());
                         }
                         if (focusedRoomId != null)
                         {
                             if (_ChatRoomTarget.ContainsKey(focusedRoomId))
                             {
-                                ((FrmTalk)(object)_ChatRoomTarget[focusedRoomId]).setFocusTxinput();
+                                ((FrmTalk)_ChatRoomTarget[focusedRoomId]).setFocusTxinput();
                             }
                         }
                         break;
@@ -520,14 +520,14 @@ namespace GALSATOR.ET.UM.UM001.Data
                         {
                             if (textMessage.ci != null && _ChatRoomTarget.ContainsKey(textMessage.ci))
                             {
-                                ((FrmTalk)(object)_ChatRoomTarget[textMessage.ci]).resultSendTextMessage("", "", 0);
+                                ((FrmTalk)_ChatRoomTarget[textMessage.ci]).resultSendTextMessage("", "", 0);
                             }
                         }
                         else
                         {
                             if (_ChatRoomTarget.ContainsKey(textMessage.message.chatRoomID))
                             {
-                                ((FrmTalk)(object)_ChatRoomTarget[textMessage.message.chatRoomID]).resultSendTextMessage(textMessage.message.messageID, textMessage.message.smi, textMessage.message.time);
+                                ((FrmTalk)_ChatRoomTarget[textMessage.message.chatRoomID]).resultSendTextMessage(textMessage.message.messageID, textMessage.message.smi, textMessage.message.time);
                             }
                         }
                         break;
@@ -537,7 +537,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         safInfo.process();
                         if (_ChatRoomTarget.ContainsKey(safInfo.ci))
                         {
-                            ((FrmTalk)(object)_ChatRoomTarget[safInfo.ci]).safResponse(safInfo.cnt);
+                            ((FrmTalk)_ChatRoomTarget[safInfo.ci]).safResponse(safInfo.cnt);
                         }
                         break;
 
@@ -555,21 +555,21 @@ namespace GALSATOR.ET.UM.UM001.Data
                             {
                                 if (mTargetUserInfo != null)
                                 {
-                                    ((FrmUserInfo)(object)mTargetUserInfo).Close();
+                                    ((FrmUserInfo)mTargetUserInfo).Close();
                                 }
                             }
                             else if (callType == 8)
                             {
                                 if (mTargetInviteUser != null)
                                 {
-                                    ((FrmInviteUser)(object)mTargetInviteUser).resultUnderplantChatRoom((FrmTalk)(object)_ChatRoomTarget[createChatRoom.ci]);
+                                    ((FrmInviteUser)mTargetInviteUser).resultExistingChatRoom((FrmTalk)_ChatRoomTarget[createChatRoom.ci]);
                                 }
                             }
                             else if (callType == 9)
                             {
                                 if (mTargetTransmit != null)
                                 {
-                                    ((FrmTransmit)(object)mTargetTransmit).resultUnderplantChatRoom((FrmTalk)(object)_ChatRoomTarget[createChatRoom.ci]);
+                                    ((FrmTransmit)mTargetTransmit).resultExistingChatRoom((FrmTalk)_ChatRoomTarget[createChatRoom.ci]);
                                 }
                             }
                         }
@@ -579,56 +579,56 @@ namespace GALSATOR.ET.UM.UM001.Data
                             {
                                 if (mTargetOrganic != null)
                                 {
-                                    ((FrmOrganic)(object)mTargetOrganic).resultCreateChatRoom(createChatRoom.ci);
+                                    ((FrmOrganic)mTargetOrganic).resultCreateChatRoom(createChatRoom.ci);
                                 }
                             }
                             else if (callType == 2)
                             {
                                 if (mTargetMyList != null)
                                 {
-                                    ((FrmMylist)(object)mTargetMyList).resultCreateChatRoom(createChatRoom.ci);
+                                    ((FrmMylist)mTargetMyList).resultCreateChatRoom(createChatRoom.ci);
                                 }
                             }
                             else if (callType == 3)
                             {
                                 if (mTargetCubby != null)
                                 {
-                                    ((FrmCubby)(object)mTargetCubby).resultCreateChatRoom(createChatRoom.ci);
+                                    ((FrmCubby)mTargetCubby).resultCreateChatRoom(createChatRoom.ci);
                                 }
                             }
                             else if (callType == 5)
                             {
                                 if (mTargetOrganicSearch != null)
                                 {
-                                    ((FrmOrganicSearch)(object)mTargetOrganicSearch).resultCreateChatRoom(createChatRoom.ci);
+                                    ((FrmOrganicSearch)mTargetOrganicSearch).resultCreateChatRoom(createChatRoom.ci);
                                 }
                             }
                             else if (callType == 6)
                             {
                                 if (mTargetMyInfo != null)
                                 {
-                                    ((FrmMyInfo)(object)mTargetMyInfo).resultCreateChatRoom(createChatRoom.ci);
+                                    ((FrmMyInfo)mTargetMyInfo).resultCreateChatRoom(createChatRoom.ci);
                                 }
                             }
                             else if (callType == 7)
                             {
                                 if (mTargetUserInfo != null)
                                 {
-                                    ((FrmUserInfo)(object)mTargetUserInfo).resultCreateChatRoom(createChatRoom.ci);
+                                    ((FrmUserInfo)mTargetUserInfo).resultCreateChatRoom(createChatRoom.ci);
                                 }
                             }
                             else if (callType == 8)
                             {
                                 if (mTargetInviteUser != null)
                                 {
-                                    ((FrmInviteUser)(object)mTargetInviteUser).resultCreateChatRoom(createChatRoom.ci);
+                                    ((FrmInviteUser)mTargetInviteUser).resultCreateChatRoom(createChatRoom.ci);
                                 }
                             }
                             else if (callType == 9)
                             {
                                 if (mTargetTransmit != null)
                                 {
-                                    ((FrmTransmit)(object)mTargetTransmit).resultCreateChatRoom(createChatRoom.ci);
+                                    ((FrmTransmit)mTargetTransmit).resultCreateChatRoom(createChatRoom.ci);
                                 }
                             }
                             else
@@ -651,10 +651,10 @@ namespace GALSATOR.ET.UM.UM001.Data
                                 invitedUser._status = invitedData.getPresence();
                                 invitedUser._myID = invitedData.userName;
                                 invitedUser.OrgData = invitedData;
-                                ((FrmTalk)(object)_ChatRoomTarget[inviteResponse.ci]).addUser(invitedUser);
+                                ((FrmTalk)_ChatRoomTarget[inviteResponse.ci]).addUser(invitedUser);
                             }
                         }
-                        ((FrmComm)(object)mTargetComm).inviteUser(inviteResponse.ci, inviteResponse.pl);
+                        ((FrmComm)mTargetComm).inviteUser(inviteResponse.ci, inviteResponse.pl);
                         break;
 
                     case KmxEventStatus.KmxEvent_LeaveChatroomResponse:
@@ -663,7 +663,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         {
                             if (mTargetComm != null)
                             {
-                                ((FrmComm)(object)mTargetComm).leaveRoom(msgLeave.ci);
+                                ((FrmComm)mTargetComm).leaveRoom(msgLeave.ci);
                             }
                         }
                         break;
@@ -676,7 +676,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                             {
                                 if (_ChatRoomTarget != null)
                                 {
-                                    ((FrmTalk)(object)_ChatRoomTarget[callResponse.message.chatRoomID]).callResponse(callResponse.message);
+                                    ((FrmTalk)_ChatRoomTarget[callResponse.message.chatRoomID]).callResponse(callResponse.message);
                                 }
                             }
                         }
@@ -689,7 +689,7 @@ namespace GALSATOR.ET.UM.UM001.Data
 
                     case KmxEventStatus.KmxEvent_CheckMessageResponse:
                         System.Diagnostics.Debug.WriteLine("##############################  222222222222222222 KmxEvent_CheckMessageResponse");
-                        if (((FrmMain)(object)mTargetMain).getCommMsgCount() != ((FrmComm)(object)mTargetComm).getnewMessageCount())
+                        if (((FrmMain)mTargetMain).getCommMsgCount() != ((FrmComm)mTargetComm).getnewMessageCount())
                         {
                             readMessageCountRequest();
                         }
@@ -709,7 +709,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         MsgS2CUserProfile userProfile = new MsgS2CUserProfile(dataStr);
                         if (userProfile.process())
                         {
-                            if (mTargetMain != null && ((FrmMain)(object)mTargetMain)._LoginUserID == userProfile.data.userName)
+                            if (mTargetMain != null && ((FrmMain)mTargetMain)._LoginUserID == userProfile.data.userName)
                             {
                                 if (myObjInfo != null)
                                 {
@@ -742,7 +742,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                                 _important = true;
                                 if (mTargetCubby != null)
                                 {
-                                    ((FrmCubby)(object)mTargetCubby).setImportant_yn(_important, changeStatus.smi);
+                                    ((FrmCubby)mTargetCubby).setImportant_yn(_important, changeStatus.smi);
                                 }
                             }
                             else if (changeStatus.ms.Equals("R"))
@@ -750,14 +750,14 @@ namespace GALSATOR.ET.UM.UM001.Data
                                 _important = false;
                                 if (mTargetCubby != null)
                                 {
-                                    ((FrmCubby)(object)mTargetCubby).setImportant_yn(_important, changeStatus.smi);
+                                    ((FrmCubby)mTargetCubby).setImportant_yn(_important, changeStatus.smi);
                                 }
                             }
                             else if (changeStatus.ms.Equals("E"))
                             {
                                 if (mTargetCubby != null)
                                 {
-                                    ((FrmCubby)(object)mTargetCubby).deleteMessage(changeStatus.smi);
+                                    ((FrmCubby)mTargetCubby).deleteMessage(changeStatus.smi);
                                 }
                                 readMessageCountRequest();
                             }
@@ -767,7 +767,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                                 {
                                     if (_ChatRoomTarget != null)
                                     {
-                                        ((FrmTalk)(object)_ChatRoomTarget[changeStatus.ci]).resultChangeMessage(changeStatus.smi, changeStatus.ms);
+                                        ((FrmTalk)_ChatRoomTarget[changeStatus.ci]).resultChangeMessage(changeStatus.smi, changeStatus.ms);
                                     }
                                 }
                             }
@@ -779,13 +779,13 @@ namespace GALSATOR.ET.UM.UM001.Data
                         readRecipient.process();
                         if (_ChatRoomTarget.ContainsKey(readRecipient.ci))
                         {
-                            ((FrmTalk)(object)_ChatRoomTarget[readRecipient.ci]).readUserView(readRecipient._readDataList);
+                            ((FrmTalk)_ChatRoomTarget[readRecipient.ci]).readUserView(readRecipient._readDataList);
                         }
                         else
                         {
                             if (mTargetCubby != null)
                             {
-                                ((FrmCubby)(object)mTargetCubby).readUserView(readRecipient._readDataList);
+                                ((FrmCubby)mTargetCubby).readUserView(readRecipient._readDataList);
                             }
                         }
                         break;
@@ -801,11 +801,11 @@ namespace GALSATOR.ET.UM.UM001.Data
                         setMyPresence(myPresence);
                         if (mTargetOrganic != null)
                         {
-                            ((FrmOrganic)(object)mTargetOrganic).initOrgData();
+                            ((FrmOrganic)mTargetOrganic).initOrgData();
                         }
                         if (mTargetMyList != null)
                         {
-                            ((FrmMylist)(object)mTargetMyList).addMyList();
+                            ((FrmMylist)mTargetMyList).addMyList();
                         }
                         break;
 
@@ -817,8 +817,8 @@ namespace GALSATOR.ET.UM.UM001.Data
                         {
                             if (_ChatRoomTarget.ContainsKey(_sendBeginAudio.message.chatRoomID))
                             {
-                                ((FrmTalk)(object)_ChatRoomTarget[_sendBeginAudio.message.chatRoomID]).addVoice();
-                                beginAudioResponse.message.to = ((FrmTalk)(object)_ChatRoomTarget[_sendBeginAudio.message.chatRoomID])._rcvIDs;
+                                ((FrmTalk)_ChatRoomTarget[_sendBeginAudio.message.chatRoomID]).addVoice();
+                                beginAudioResponse.message.to = ((FrmTalk)_ChatRoomTarget[_sendBeginAudio.message.chatRoomID])._rcvIDs;
                                 if (beginAudioResponse.message.to.Contains(userName))
                                 {
                                     string[] toSplit = beginAudioResponse.message.to.Split(',');
@@ -882,7 +882,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         notifyGroupUserUpdate.process();
                         if (mTargetMyList != null)
                         {
-                            ((FrmMylist)(object)mTargetMyList).addMyList();
+                            ((FrmMylist)mTargetMyList).addMyList();
                         }
                         break;
 
@@ -891,7 +891,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         notifyGroupAdd.process();
                         if (mTargetMyList != null)
                         {
-                            ((FrmMylist)(object)mTargetMyList).addMyList();
+                            ((FrmMylist)mTargetMyList).addMyList();
                         }
                         break;
 
@@ -900,7 +900,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         notifyGroupUpdate.process();
                         if (mTargetMyList != null)
                         {
-                            ((FrmMylist)(object)mTargetMyList).addMyList();
+                            ((FrmMylist)mTargetMyList).addMyList();
                         }
                         break;
 
@@ -909,7 +909,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         notifyGroupDelete.process();
                         if (mTargetMyList != null)
                         {
-                            ((FrmMylist)(object)mTargetMyList).deleteGroup(notifyGroupDelete.gid, notifyGroupDelete.rst);
+                            ((FrmMylist)mTargetMyList).deleteGroup(notifyGroupDelete.gid, notifyGroupDelete.rst);
                         }
                         break;
 
@@ -958,10 +958,10 @@ namespace GALSATOR.ET.UM.UM001.Data
                                 notiInvitedUser._status = notiInvitedData.getPresence();
                                 notiInvitedUser._myID = notiInvitedData.userName;
                                 notiInvitedUser.OrgData = notiInvitedData;
-                                ((FrmTalk)(object)_ChatRoomTarget[notiInvite.ci]).addUser(notiInvitedUser);
+                                ((FrmTalk)_ChatRoomTarget[notiInvite.ci]).addUser(notiInvitedUser);
                             }
                         }
-                        ((FrmComm)(object)mTargetComm).inviteUser(notiInvite.ci, notiInvite.pl);
+                        ((FrmComm)mTargetComm).inviteUser(notiInvite.ci, notiInvite.pl);
                         break;
 
                     case KmxEventStatus.KmxEvent_NotifyLeaveChatroom:
@@ -969,9 +969,9 @@ namespace GALSATOR.ET.UM.UM001.Data
                         notifyLeave.process();
                         if (_ChatRoomTarget.ContainsKey(notifyLeave.ci))
                         {
-                            ((FrmTalk)(object)_ChatRoomTarget[notifyLeave.ci]).deleteUser(notifyLeave.unm);
+                            ((FrmTalk)_ChatRoomTarget[notifyLeave.ci]).deleteUser(notifyLeave.unm);
                         }
-                        ((FrmComm)(object)mTargetComm).leaveUser(notifyLeave.ci, notifyLeave.unm);
+                        ((FrmComm)mTargetComm).leaveUser(notifyLeave.ci, notifyLeave.unm);
                         break;
 
                     case KmxEventStatus.KmxEvent_NotifyChangeMessageStatus:
@@ -1014,7 +1014,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         exportChatRoom.process();
                         if (exportChatRoom.ci != null && _ChatRoomTarget.ContainsKey(exportChatRoom.ci))
                         {
-                            ((FrmTalk)(object)_ChatRoomTarget[exportChatRoom.ci]).exportComplete(exportChatRoom.fn);
+                            ((FrmTalk)_ChatRoomTarget[exportChatRoom.ci]).exportComplete(exportChatRoom.fn);
                         }
                         break;
 
@@ -1025,25 +1025,25 @@ namespace GALSATOR.ET.UM.UM001.Data
                             UtilConfig.SetSettingDEC(Application.ExecutablePath, "USERPW", "");
                             UtilConfig.SetSettingDEC(Application.ExecutablePath, "PINNO", "");
                             UtilConfig.SetSetting(Application.ExecutablePath, "AUTOLOGIN", "");
-                            ((FrmMain)(object)mTargetMain).logout();
+                            ((FrmMain)mTargetMain).logout();
                         }
                         break;
 
                     case KmxEventStatus.KmxEvent_SessionListResponse:
                         MsgS2CSessionList sessionList = new MsgS2CSessionList(dataStr);
                         sessionList.process();
-                        if ((FrmSession)(object)mTargetSession != null)
+                        if (mTargetSession != null)
                         {
-                            ((FrmSession)(object)mTargetSession).addSessionList(sessionList._sessionDataList);
+                            ((FrmSession)mTargetSession).addSessionList(sessionList._sessionDataList);
                         }
                         break;
 
                     case KmxEventStatus.KmxEvent_SessionDisconnectResponse:
                         MsgS2CSessionDisconnect sessionDisconnect = new MsgS2CSessionDisconnect(dataStr);
                         sessionDisconnect.process();
-                        if ((FrmSession)(object)mTargetSession != null)
+                        if (mTargetSession != null)
                         {
-                            ((FrmSession)(object)mTargetSession).deleteItem();
+                            ((FrmSession)mTargetSession).deleteItem();
                         }
                         break;
 
@@ -1052,13 +1052,13 @@ namespace GALSATOR.ET.UM.UM001.Data
                         nameUpdate.process();
                         if (mFrmChatRoomNameUpdate != null)
                         {
-                            mFrmChatRoomNameUpdate.chatR0oomNameResult(nameUpdate.rst);
+                            mFrmChatRoomNameUpdate.chatRoomNameResult(nameUpdate.rst);
                         }
                         if (nameUpdate.rst == 0)
                         {
                             if (mTargetComm != null)
                             {
-                                ((FrmComm)(object)mTargetComm).resultNameChange();
+                                ((FrmComm)mTargetComm).resultNameChange();
                             }
                             if (_ChatRoomTarget.ContainsKey(nameUpdate.ci))
                             {
@@ -1066,9 +1066,9 @@ namespace GALSATOR.ET.UM.UM001.Data
                                 {
                                     if (nameRoomData.chatRoom_Id == nameUpdate.ci)
                                     {
-                                        ((FrmTalk)(object)_ChatRoomTarget[nameUpdate.ci]).isNameChange = nameRoomData.chatroomNameChange_YN;
-                                        ((FrmTalk)(object)_ChatRoomTarget[nameUpdate.ci]).titleName = nameRoomData.chatRoom_Name;
-                                        ((FrmTalk)(object)_ChatRoomTarget[nameUpdate.ci]).setTitle();
+                                        ((FrmTalk)_ChatRoomTarget[nameUpdate.ci]).isNameChange = nameRoomData.chatroomNameChange_YN;
+                                        ((FrmTalk)_ChatRoomTarget[nameUpdate.ci]).titleName = nameRoomData.chatRoom_Name;
+                                        ((FrmTalk)_ChatRoomTarget[nameUpdate.ci]).setTitle();
                                         break;
                                     }
                                 }
@@ -1082,7 +1082,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         notifyNameUpdate.process();
                         if (mTargetComm != null)
                         {
-                            ((FrmComm)(object)mTargetComm).resultNameChange();
+                            ((FrmComm)mTargetComm).resultNameChange();
                         }
                         if (_ChatRoomTarget.ContainsKey(notifyNameUpdate.ci))
                         {
@@ -1090,9 +1090,9 @@ namespace GALSATOR.ET.UM.UM001.Data
                             {
                                 if (notifyNameRoomData.chatRoom_Id == notifyNameUpdate.ci)
                                 {
-                                    ((FrmTalk)(object)_ChatRoomTarget[notifyNameUpdate.ci]).isNameChange = notifyNameRoomData.chatroomNameChange_YN;
-                                    ((FrmTalk)(object)_ChatRoomTarget[notifyNameUpdate.ci]).titleName = notifyNameRoomData.chatRoom_Name;
-                                    ((FrmTalk)(object)_ChatRoomTarget[notifyNameUpdate.ci]).setTitle();
+                                    ((FrmTalk)_ChatRoomTarget[notifyNameUpdate.ci]).isNameChange = notifyNameRoomData.chatroomNameChange_YN;
+                                    ((FrmTalk)_ChatRoomTarget[notifyNameUpdate.ci]).titleName = notifyNameRoomData.chatRoom_Name;
+                                    ((FrmTalk)_ChatRoomTarget[notifyNameUpdate.ci]).setTitle();
                                     break;
                                 }
                             }
@@ -1126,7 +1126,7 @@ namespace GALSATOR.ET.UM.UM001.Data
             string chatRoomId = UtilCore.GetIntPtrtoString(chatroomid);
             if (_ChatRoomTarget.ContainsKey(chatRoomId))
             {
-                ((FrmTalk)(object)_ChatRoomTarget[chatRoomId]).uploadComplete(UtilCore.GetIntPtrtoString(resultUrl), UtilCore.GetIntPtrtoString(messageid));
+                ((FrmTalk)_ChatRoomTarget[chatRoomId]).uploadComplete(UtilCore.GetIntPtrtoString(resultUrl), UtilCore.GetIntPtrtoString(messageid));
             }
         }
 
@@ -1135,19 +1135,19 @@ namespace GALSATOR.ET.UM.UM001.Data
             string chatRoomId = UtilCore.GetIntPtrtoString(chatroomid);
             if (_ChatRoomTarget.ContainsKey(chatRoomId))
             {
-                ((FrmTalk)(object)_ChatRoomTarget[chatRoomId]).downloadComplete(isSucceeded == '1', UtilCore.GetIntPtrtoString(messageid));
+                ((FrmTalk)_ChatRoomTarget[chatRoomId]).downloadComplete(isSucceeded == '1', UtilCore.GetIntPtrtoString(messageid));
             }
         }
 
         #endregion
 
-        #region ScreenLock Call
-        public void screenLickCall(string _from, string _screenId, string _metadata)
+        #region ScreenLink Call
+        public void screenLinkCall(string _from, string _screenId, string _metadata)
         {
         }
         #endregion        
         #region Login
-        public void login(string id, string pass, string pin, int server, string version)
+        public void login(string id, string pass, string pin, int serverType, string version)
         {
             isLogin = true;
             userName = id;
@@ -1160,10 +1160,10 @@ namespace GALSATOR.ET.UM.UM001.Data
             IntPtr ver = UtilCore.GetString(version);
 
             //Kmx login
-            KmxErrorCode result = KmxLogInServerUM(userID, password, userPin, ver, 0, server);
+            KmxErrorCode result = KmxLogInServerUM(userID, password, userPin, ver, 0, serverType);
             if (result != KmxErrorCode.KmxErrorNone && result != KmxErrorCode.KmxErrorAlreadyinitialize)
             {
-                ((Login)(object)mTargetLogin).loginResult((int)result);
+                ((Login)mTargetLogin).loginResult((int)result);
             }
         }
 
@@ -1188,10 +1188,10 @@ namespace GALSATOR.ET.UM.UM001.Data
             thread.Start();
         }
 
-        public string organizationData = "";
+        public string organizationUpdateDate = "";
         public void organizationListRequest(string date)
         {
-            organizationData = date;
+            organizationUpdateDate = date;
             Thread orgRequest = new Thread(makeSendOrganization);
             orgRequest.Start();
         }
@@ -1301,8 +1301,7 @@ namespace GALSATOR.ET.UM.UM001.Data
 
         public bool duplicationGroup(string groupName)
         {
-            bool duplication = _myListManager.duplicationGroup(groupName);
-            return duplication;
+            return _myListManager.duplicationGroup(groupName);
         }
 
         //내부 그룹 리스트
@@ -1335,7 +1334,7 @@ namespace GALSATOR.ET.UM.UM001.Data
 
         public void chatRoomListRequest()
         {
-            getChatRoomList(((FrmMain)(object)mTargetMain)._LoginUserID);
+            getChatRoomList(((FrmMain)mTargetMain)._LoginUserID);
         }
 
         public void inviteChatRoomRequest(string chatRoomID, string inviteList, int chatRoomType)
@@ -1377,11 +1376,11 @@ namespace GALSATOR.ET.UM.UM001.Data
             FrmTalk talk = new FrmTalk();
             talk._objCore = this;
             talk.nChatRoomType = chatRoomType;
-            talk._LoginUserID = ((FrmMain)(object)mTargetMain)._LoginUserID;
+            talk._LoginUserID = ((FrmMain)mTargetMain)._LoginUserID;
             talk._RoomID = chatRoomId;
-            talk._objMain = (FrmComm)(object)mTargetComm;
+            talk._objMain = (FrmComm)mTargetComm;
 
-            string users = getChatRoomParticipantList(((FrmMain)(object)mTargetMain)._LoginUserID, chatRoomId);
+            string users = getChatRoomParticipantList(((FrmMain)mTargetMain)._LoginUserID, chatRoomId);
 
             string[] userSplit = users.Split(',');
             MyListuserType user = new MyListuserType();
@@ -1426,7 +1425,7 @@ namespace GALSATOR.ET.UM.UM001.Data
             IntPtr _pMessageID = UtilCore.GetString(pMessageID);
             IntPtr _pMobileSendYn = UtilCore.GetString("1");
 
-            KmxSendTextMessageUM(_pRecipients, _pMsg, _pChatRoomID, _pMessageID, _pMobileSendYn, nChatRoomType, nMessageType, 0);
+            KmxSendTextMessageUM(_pRecipients, _pMsg, _pChatRoomID, _pMessageID, _pMobileSendYn, nChatRoomType, nMessageType, (int)KmxMsgLevel.KmxMsgGeneral);
         }
 
         public void attachFileSendMessageUMRequest(string pRecipients, string pServerUrl, string pFileName, int fileSize, string pChatRoomID, string pMessageID, int nChatRoomType, int nMessageType)//서버에 메시지 주기
@@ -1438,7 +1437,7 @@ namespace GALSATOR.ET.UM.UM001.Data
             IntPtr _pMessageID = UtilCore.GetString(pMessageID);
             IntPtr _pMobileSendYn = UtilCore.GetString("1");
 
-            KmxAttachFileSendMessageUM(_pRecipients, _pServerUrl, _pFileName, fileSize, _pChatRoomID, _pMessageID, _pMobileSendYn, nChatRoomType, nMessageType, 0);
+            KmxAttachFileSendMessageUM(_pRecipients, _pServerUrl, _pFileName, fileSize, _pChatRoomID, _pMessageID, _pMobileSendYn, nChatRoomType, nMessageType, (int)KmxMsgLevel.KmxMsgGeneral);
         }
 
         public void callMessageRequest(string recipients, string chatRoomID, string messageID, int chatRoomType)
@@ -1522,7 +1521,7 @@ namespace GALSATOR.ET.UM.UM001.Data
 
         public string saveMsgRequest(string smi)
         {
-            return saveMsg(((FrmMain)(object)mTargetMain)._LoginUserID, smi);
+            return saveMsg(((FrmMain)mTargetMain)._LoginUserID, smi);
         }
 
         public void messageReadRecipientRequest(string smi, string ci)
@@ -1648,76 +1647,76 @@ namespace GALSATOR.ET.UM.UM001.Data
 
         private ChatRoomData getChatRoomData(MessageInfo msg)
         {
-            ChatRoomData tmp = new ChatRoomData();
+            ChatRoomData chatRoomData = new ChatRoomData();
             long unix_time = msg.time;
             DateTime dtDateTime = DateTimeOffset.FromUnixTimeSeconds(unix_time).LocalDateTime;
 
-            tmp.chatRoom_Id = msg.chatRoomID;
-            tmp.chatRoom_type = msg.chatRoomType;
-            tmp.last_message_time = dtDateTime.ToString("yyyyMMddHHmmssfff");
-            tmp.last_message_command = 4099;
-            tmp.last_message_content = msg.text;
-            tmp.last_message_type = msg.messageType;
-            tmp.participant_count = msg.participantCount;
-            tmp.participant_list = msg.to;
-            if (mTargetMain != null && msg.from == ((FrmMain)(object)mTargetMain)._LoginUserID)
+            chatRoomData.chatRoom_Id = msg.chatRoomID;
+            chatRoomData.chatRoom_type = msg.chatRoomType;
+            chatRoomData.last_message_time = dtDateTime.ToString("yyyyMMddHHmmssfff");
+            chatRoomData.last_message_command = 4099;
+            chatRoomData.last_message_content = msg.text;
+            chatRoomData.last_message_type = msg.messageType;
+            chatRoomData.participant_count = msg.participantCount;
+            chatRoomData.participant_list = msg.to;
+            if (mTargetMain != null && msg.from == ((FrmMain)mTargetMain)._LoginUserID)
             {
-                tmp.new_message_count = 0;
+                chatRoomData.new_message_count = 0;
             }
             else
             {
-                tmp.new_message_count = 1;
+                chatRoomData.new_message_count = 1;
             }
-            if (tmp.chatroomNameChange_YN == 0)
+            if (chatRoomData.chatroomNameChange_YN == 0)
             {
                 if (msg.chatRoomType == 99)
                 {
-                    tmp.chatRoom_Name = getChatRoomName(msg.from, msg.chatRoomID);
-                    tmp.participant_count = 0;
-                    tmp.chatroomNameChange_YN = 1;
+                    chatRoomData.chatRoom_Name = getChatRoomName(msg.from, msg.chatRoomID);
+                    chatRoomData.participant_count = 0;
+                    chatRoomData.chatroomNameChange_YN = 1;
                 }
                 else
                 {
-                    tmp.chatRoom_Name = _organizationManager.getUserName(msg.to);
+                    chatRoomData.chatRoom_Name = _organizationManager.getUserName(msg.to);
                 }
             }
             
-            tmp.orgList = _organizationManager.getOrgUserListData(msg.to);
-            _chatRoomDataManager.addChatRoomData(tmp);
-            return tmp;
+            chatRoomData.orgList = _organizationManager.getOrgUserListData(msg.to);
+            _chatRoomDataManager.addChatRoomData(chatRoomData);
+            return chatRoomData;
         }
 
-        private ChatRoomData getAduioChatRoomData(MessageInfo msg)
+        private ChatRoomData getAudioChatRoomData(MessageInfo msg)
         {
-            ChatRoomData tmp = new ChatRoomData();
+            ChatRoomData chatRoomData = new ChatRoomData();
             long unix_time = msg.time;
             DateTime dtDateTime = DateTimeOffset.FromUnixTimeSeconds(unix_time).LocalDateTime;
 
-            tmp.chatRoom_Id = msg.chatRoomID;
-            tmp.chatRoom_type = msg.chatRoomType;
-            tmp.last_message_time = dtDateTime.ToString("yyyyMMddHHmmssfff");
-            tmp.last_message_command = 5093;
-            tmp.last_message_content = "음성 메시지";
-            tmp.last_message_type = msg.messageType;
-            tmp.participant_count = msg.participantCount;
-            tmp.participant_list = msg.to;
+            chatRoomData.chatRoom_Id = msg.chatRoomID;
+            chatRoomData.chatRoom_type = msg.chatRoomType;
+            chatRoomData.last_message_time = dtDateTime.ToString("yyyyMMddHHmmssfff");
+            chatRoomData.last_message_command = 5093;
+            chatRoomData.last_message_content = "음성 메시지";
+            chatRoomData.last_message_type = msg.messageType;
+            chatRoomData.participant_count = msg.participantCount;
+            chatRoomData.participant_list = msg.to;
 
-            if (mTargetMain != null && msg.from == ((FrmMain)(object)mTargetMain)._LoginUserID)
+            if (mTargetMain != null && msg.from == ((FrmMain)mTargetMain)._LoginUserID)
             {
-                tmp.new_message_count = 0;
+                chatRoomData.new_message_count = 0;
             }
             else
             {
-                tmp.new_message_count = 1;
+                chatRoomData.new_message_count = 1;
             }
 
-            if (tmp.chatroomNameChange_YN == 0)
+            if (chatRoomData.chatroomNameChange_YN == 0)
             {
-                tmp.chatRoom_Name = _organizationManager.getUserName(msg.to);
+                chatRoomData.chatRoom_Name = _organizationManager.getUserName(msg.to);
             }            
-            tmp.orgList = _organizationManager.getOrgUserListData(msg.to);
-            _chatRoomDataManager.addChatRoomData(tmp);
-            return tmp;
+            chatRoomData.orgList = _organizationManager.getOrgUserListData(msg.to);
+            _chatRoomDataManager.addChatRoomData(chatRoomData);
+            return chatRoomData;
         }
 
         public List<OrganizationData> getOrgUserListData(string userName)
@@ -1746,7 +1745,7 @@ namespace GALSATOR.ET.UM.UM001.Data
             this._total = _ccnt + _scnt;
             if (mTargetMain != null)
             {
-                ((FrmMain)(object)mTargetMain).newMessage(_total, _ccnt, _scnt);
+                ((FrmMain)mTargetMain).newMessage(_total, _ccnt, _scnt);
             }
         }
 
@@ -1754,7 +1753,7 @@ namespace GALSATOR.ET.UM.UM001.Data
         {
             if (mTargetMain != null)
             {
-                ((FrmMain)(object)mTargetMain).setMyStatus(idx);
+                ((FrmMain)mTargetMain).setMyStatus(idx);
             }
         }
 
@@ -1766,7 +1765,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                 {
                     message.smi = _beginAudio.message.smi;
                     message.chatRoomID = _beginAudio.message.chatRoomID;
-                    ((FrmTalk)(object)_ChatRoomTarget[message.chatRoomID]).notifyMessageEndAudio(message);
+                    ((FrmTalk)_ChatRoomTarget[message.chatRoomID]).notifyMessageEndAudio(message);
                 }
                 _beginAudio = null;
             }
@@ -1781,15 +1780,15 @@ namespace GALSATOR.ET.UM.UM001.Data
                     message.smi = _sendBeginAudio.message.smi;
                     message.chatRoomID = _sendBeginAudio.message.chatRoomID;
                     message.time = _sendBeginAudio.message.time;
-                    ((FrmTalk)(object)_ChatRoomTarget[message.chatRoomID]).notifyMessageAudioDone(message);
+                    ((FrmTalk)_ChatRoomTarget[message.chatRoomID]).notifyMessageAudioDone(message);
                 }
                 _sendBeginAudio = null;
 
-                ((FrmComm)(object)mTargetComm).updateList(message.chatRoomID, "음성메시지", message.time, true, true, false);
+                ((FrmComm)mTargetComm).updateList(message.chatRoomID, "음성메시지", message.time, true, true, false);
             }
         }
 
-        #region 6-3
+        #region Message notifications
 
         public void chatRoomCheckMessageRequest(string chatRoomId, string smi)//채팅방으로 온것들 읽기처리하는것 1.
         {
@@ -1800,19 +1799,19 @@ namespace GALSATOR.ET.UM.UM001.Data
 
         private void messageNoti(MessageInfo message)
         {
-            bool _flashU = false;
+            bool isRoomForeground = false;
             bool _chatRoomView = false;
-            bool isFocuse = false;
+            bool isFocused = false;
             if (_ChatRoomTarget.ContainsKey(message.chatRoomID))//채팅방 오픈 여부
             {
                 _chatRoomView = true;
             }
             if (message.readYN == 0)
             {
-                if (message.messageLevel == 0 && _chatRoomView)
+                if (message.messageLevel == (int)KmxMsgLevel.KmxMsgGeneral && _chatRoomView)
                 {
                     //메시지 보이고 이미 보낸 상태.
-                    if (((FrmTalk)(object)_ChatRoomTarget[message.chatRoomID]).Handle == GetForegroundWindow())//메시지 처리된 전제하에서 chatroom focus 체크하여 강제 읽기처리
+                    if (((FrmTalk)_ChatRoomTarget[message.chatRoomID]).Handle == GetForegroundWindow())//메시지 처리된 전제하에서 chatroom focus 체크하여 강제 읽기처리
                     {
                         if (message.isSaf == 0)
                         {
@@ -1828,7 +1827,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                             }
 
                         }
-                        isFocuse = true;
+                        isFocused = true;
                         checkMessageRequest(message.chatRoomID, message.smi, false);
                     }
                     else//채팅창이 켜져있으나 포커스가 없는상태
@@ -1845,9 +1844,9 @@ namespace GALSATOR.ET.UM.UM001.Data
                             }
                         }
                     }
-                    if (message.isSaf == 1 && isFocuse)
+                    if (message.isSaf == 1 && isFocused)
                     {
-                        ((FrmComm)(object)mTargetComm).updateList(message.chatRoomID, true);//음성메시지를 제외하면 읽음처리 할 필요가 없음
+                        ((FrmComm)mTargetComm).updateList(message.chatRoomID, true);//음성메시지를 제외하면 읽음처리 할 필요가 없음
                     }
                 }
                 else
@@ -1879,24 +1878,24 @@ namespace GALSATOR.ET.UM.UM001.Data
                     _scnt--;
                     message.readCount--;
                     message.readYN = 1;
-                    screenLickCall(message.from, message.linkScreenID, message.metaData);
+                    screenLinkCall(message.from, message.linkScreenID, message.metaData);
                     newCount();
                 }
                 if (mTargetCubby != null)
                 {
                     message.text = getMessage(message);
-                    ((FrmCubby)(object)mTargetCubby).notifyMessage(message);
+                    ((FrmCubby)mTargetCubby).notifyMessage(message);
                 }
 
                 if (message.isSaf == 0 && message.readYN == 0)
                 {
-                    if (((FrmMain)(object)mTargetMain).Handle != GetForegroundWindow())//tray에 있으면 윈도우가 상단에 있지 않음.
+                    if (((FrmMain)mTargetMain).Handle != GetForegroundWindow())//tray에 있으면 윈도우가 상단에 있지 않음.
                     {
-                        FlashWindow.Start((FrmMain)(object)mTargetMain);
-                        if (!((FrmMain)(object)mTargetMain).Visible)
+                        FlashWindow.Start((FrmMain)mTargetMain);
+                        if (!((FrmMain)mTargetMain).Visible)
                         {
-                            ((FrmMain)(object)mTargetMain).WindowState = FormWindowState.Minimized;
-                            ((FrmMain)(object)mTargetMain).Show();
+                            ((FrmMain)mTargetMain).WindowState = FormWindowState.Minimized;
+                            ((FrmMain)mTargetMain).Show();
                         }
                     }
                 }
@@ -1915,22 +1914,22 @@ namespace GALSATOR.ET.UM.UM001.Data
                 }
                 if (_ChatRoomTarget.ContainsKey(message.chatRoomID))//채팅방이 켜져 있을때
                 {
-                    ((FrmTalk)(object)_ChatRoomTarget[message.chatRoomID]).notifyMessage(message);
+                    ((FrmTalk)_ChatRoomTarget[message.chatRoomID]).notifyMessage(message);
                     if (message.isSaf == 0 && message.readYN == 0)
                     {
-                        if (((FrmTalk)(object)_ChatRoomTarget[message.chatRoomID]).Handle != GetForegroundWindow())                      //Handle 없으면 채팅방이 열렸으나, 다른프로그램상단에 있는상태를 의미함.채팅방 닫혀있으면 _ChatRoomTarget 에 포함되어 있지 않음.
+                        if (((FrmTalk)_ChatRoomTarget[message.chatRoomID]).Handle != GetForegroundWindow())                      //Handle 없으면 채팅방이 열렸으나, 다른프로그램상단에 있는상태를 의미함.채팅방 닫혀있으면 _ChatRoomTarget 에 포함되어 있지 않음.
                         {
-                            ((FrmTalk)(object)_ChatRoomTarget[message.chatRoomID]).flashWindowStart(message.chatRoomID);
+                            ((FrmTalk)_ChatRoomTarget[message.chatRoomID]).flashWindowStart(message.chatRoomID);
                         }
                         else
                         {
-                            _flashU = true;
+                            isRoomForeground = true;
                         }
                     }
                     if (!isChatRoom)
                     {
                         ChatRoomData chatRoomData = getChatRoomData(message);
-                        ((FrmComm)(object)mTargetComm).addChatRoomList(chatRoomData);
+                        ((FrmComm)mTargetComm).addChatRoomList(chatRoomData);
                     }
                 }
                 else
@@ -1938,30 +1937,30 @@ namespace GALSATOR.ET.UM.UM001.Data
                     if (!isChatRoom)//신설 채팅방 일때 버그 때문에 실행
                     {
                         ChatRoomData chatRoomData = getChatRoomData(message);
-                        ((FrmComm)(object)mTargetComm).addChatRoomList(chatRoomData);
-                        if (message.from != ((FrmMain)(object)mTargetMain)._LoginUserID)
+                        ((FrmComm)mTargetComm).addChatRoomList(chatRoomData);
+                        if (message.from != ((FrmMain)mTargetMain)._LoginUserID)
                         {
-                            if (!((FrmMain)(object)mTargetMain).Visible)
+                            if (!((FrmMain)mTargetMain).Visible)
                             {
-                                ((FrmMain)(object)mTargetMain).WindowState = FormWindowState.Minimized;
-                                ((FrmMain)(object)mTargetMain).Show();
-                                FlashWindow.Start((FrmMain)(object)mTargetMain);
+                                ((FrmMain)mTargetMain).WindowState = FormWindowState.Minimized;
+                                ((FrmMain)mTargetMain).Show();
+                                FlashWindow.Start((FrmMain)mTargetMain);
                             }
-                            FlashWindow.Start((FrmMain)(object)mTargetMain);
+                            FlashWindow.Start((FrmMain)mTargetMain);
                         }
                         return;// 채팅리스트 없는 곳에 채팅방 첫 메시지 도착시 없는 채팅방만 뛰우고 리턴시킴.
                     }
                     if (message.isSaf == 0 && message.readYN == 0)//채팅방이 닫혀있는상태 메시지
                     {
-                        if (!((FrmMain)(object)mTargetMain).Visible)
+                        if (!((FrmMain)mTargetMain).Visible)
                         {
-                            ((FrmMain)(object)mTargetMain).WindowState = FormWindowState.Minimized;
-                            ((FrmMain)(object)mTargetMain).Show();
-                            FlashWindow.Start((FrmMain)(object)mTargetMain);
+                            ((FrmMain)mTargetMain).WindowState = FormWindowState.Minimized;
+                            ((FrmMain)mTargetMain).Show();
+                            FlashWindow.Start((FrmMain)mTargetMain);
                         }
-                        if (((FrmMain)(object)mTargetMain).Handle != GetForegroundWindow())//tray에 있으면 윈도우가 상단에 있지 않음.
+                        if (((FrmMain)mTargetMain).Handle != GetForegroundWindow())//tray에 있으면 윈도우가 상단에 있지 않음.
                         {
-                            FlashWindow.Start((FrmMain)(object)mTargetMain);
+                            FlashWindow.Start((FrmMain)mTargetMain);
                         }
                     }
                 }
@@ -1971,26 +1970,26 @@ namespace GALSATOR.ET.UM.UM001.Data
                 if (mTargetComm != null)
                 {
                     message.text = getMessage(message);
-                    ((FrmComm)(object)mTargetComm).notifyMessage(message);
+                    ((FrmComm)mTargetComm).notifyMessage(message);
                 }
             }
 
             if (message.isSaf == 0 && message.readYN == 0)
             {
-                if (message.from != ((FrmMain)(object)mTargetMain)._LoginUserID)
+                if (message.from != ((FrmMain)mTargetMain)._LoginUserID)
                 {
-                    ((FrmComm)(object)mTargetComm).updateList(message.chatRoomID, getMessage(message), message.time, _flashU, isFocuse, false);
+                    ((FrmComm)mTargetComm).updateList(message.chatRoomID, getMessage(message), message.time, isRoomForeground, isFocused, false);
                 }
                 else
                 {
-                    ((FrmComm)(object)mTargetComm).updateList(message.chatRoomID, getMessage(message), message.time, _flashU, isFocuse, true);
+                    ((FrmComm)mTargetComm).updateList(message.chatRoomID, getMessage(message), message.time, isRoomForeground, isFocused, true);
                 }
             }
             else
             {
-                if (message.from == ((FrmMain)(object)mTargetMain)._LoginUserID && message.isSaf == 0)//신설채팅방의 경우 리스트 먼저 보이게 처리함.
+                if (message.from == ((FrmMain)mTargetMain)._LoginUserID && message.isSaf == 0)//신설채팅방의 경우 리스트 먼저 보이게 처리함.
                 {
-                    ((FrmComm)(object)mTargetComm).updateList(message.chatRoomID, getMessage(message), message.time, _chatRoomView, isFocuse, true);
+                    ((FrmComm)mTargetComm).updateList(message.chatRoomID, getMessage(message), message.time, _chatRoomView, isFocused, true);
                 }
 
                 if (_ChatRoomTarget.ContainsKey(message.chatRoomID))//채팅방이 열려있을때
@@ -2030,7 +2029,7 @@ namespace GALSATOR.ET.UM.UM001.Data
 
         private void checkFocusChatroomnewCount(string chatRoomID)
         {
-            if (_ChatRoomTarget.ContainsKey(chatRoomID) && ((FrmTalk)(object)_ChatRoomTarget[chatRoomID]).Handle == GetForegroundWindow())
+            if (_ChatRoomTarget.ContainsKey(chatRoomID) && ((FrmTalk)_ChatRoomTarget[chatRoomID]).Handle == GetForegroundWindow())
             {
                 foreach (ChatRoomData chatRoomData in _chatRoomDataManager._chatRoomDataList)
                 {
@@ -2053,9 +2052,9 @@ namespace GALSATOR.ET.UM.UM001.Data
                     {
                         isChatRoom = true;
                     }
-                    if (((FrmMain)(object)mTargetMain)._LoginUserID == to)
+                    if (((FrmMain)mTargetMain)._LoginUserID == to)
                     {
-                        ((FrmComm)(object)mTargetComm).updateList(chatRoomData.chatRoom_Id, true);
+                        ((FrmComm)mTargetComm).updateList(chatRoomData.chatRoom_Id, true);
                         if (chatRoomID.Substring(0, 3).Equals("ifm"))
                         {
                             _scnt--;
@@ -2073,14 +2072,14 @@ namespace GALSATOR.ET.UM.UM001.Data
                             }
                         }
                         _total = _ccnt + _scnt;
-                        ((FrmMain)(object)mTargetMain).newMessage(_total, _ccnt, _scnt);
+                        ((FrmMain)mTargetMain).newMessage(_total, _ccnt, _scnt);
                     }
                     break;
                 }
             }
             if (isChatRoom)//채팅방 켜져있는상태 처리
             {
-                ((FrmTalk)(object)_ChatRoomTarget[chatRoomID]).checkMessage(cmi, ur);
+                ((FrmTalk)_ChatRoomTarget[chatRoomID]).checkMessage(cmi, ur);
             }
             checkFocusChatroomnewCount(chatRoomID);
         }
@@ -2089,11 +2088,11 @@ namespace GALSATOR.ET.UM.UM001.Data
         {
             bool isChatRoom = false;
             string chatRoomID = msg.ci;
-            if (((FrmMain)(object)mTargetMain)._LoginUserID == msg.to)
+            if (((FrmMain)mTargetMain)._LoginUserID == msg.to)
             {
-                int count = ((FrmComm)(object)mTargetComm).getresetUnreadCnt(chatRoomID);
-                ((FrmComm)(object)mTargetComm).reSortCommList(chatRoomID);
-                _ccnt = ((FrmComm)(object)mTargetComm).getnewMessageCount();
+                ((FrmComm)mTargetComm).getresetUnreadCnt(chatRoomID);
+                ((FrmComm)mTargetComm).reSortCommList(chatRoomID);
+                _ccnt = ((FrmComm)mTargetComm).getnewMessageCount();
                 if (_ccnt < 0)
                 {
                     _ccnt = 0;
@@ -2116,10 +2115,10 @@ namespace GALSATOR.ET.UM.UM001.Data
             {
                 foreach (CheckMessageData messageData in msg._checkMessageDataList)
                 {
-                    ((FrmTalk)(object)_ChatRoomTarget[chatRoomID]).checkMessage(messageData.mi, messageData.ur);
+                    ((FrmTalk)_ChatRoomTarget[chatRoomID]).checkMessage(messageData.mi, messageData.ur);
                 }
             }
-            if (((FrmMain)(object)mTargetMain).getCommMsgCount() != ((FrmComm)(object)mTargetComm).getnewMessageCount())
+            if (((FrmMain)mTargetMain).getCommMsgCount() != ((FrmComm)mTargetComm).getnewMessageCount())
             {
                 readMessageCountRequest();
             }
@@ -2131,7 +2130,7 @@ namespace GALSATOR.ET.UM.UM001.Data
             _organizationManager.setPresenceUpdate(username, ps, ol);
 
             bool isUser = false;
-            if (mTargetMain != null && ((FrmMain)(object)mTargetMain)._LoginUserID == username)
+            if (mTargetMain != null && ((FrmMain)mTargetMain)._LoginUserID == username)
             {
                 setMyPresence(ps);
                 isUser = true;
@@ -2149,7 +2148,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                         }
                         if (_ChatRoomTarget.ContainsKey(chatRoomData.chatRoom_Id))
                         {
-                            ((FrmTalk)(object)_ChatRoomTarget[chatRoomData.chatRoom_Id]).Invoke(((FrmTalk)(object)_ChatRoomTarget[chatRoomData.chatRoom_Id]).updateUser, username, ps, ol);
+                            ((FrmTalk)_ChatRoomTarget[chatRoomData.chatRoom_Id]).Invoke(((FrmTalk)_ChatRoomTarget[chatRoomData.chatRoom_Id]).updateUser, username, ps, ol);
                         }
                         break;
                     }
@@ -2158,11 +2157,11 @@ namespace GALSATOR.ET.UM.UM001.Data
             List<MyListData> changed = new List<MyListData> { new MyListData { userName = username, presence = ps, online = ol } };
             if (mTargetOrganic != null)
             {
-                ((FrmOrganic)(object)mTargetOrganic).Invoke(((FrmOrganic)(object)mTargetOrganic).updateUserList, changed);
+                ((FrmOrganic)mTargetOrganic).Invoke(((FrmOrganic)mTargetOrganic).updateUserList, changed);
             }
             if (mTargetMyList != null)
             {
-                ((FrmMylist)(object)mTargetMyList).Invoke(((FrmMylist)(object)mTargetMyList).updateUserList, changed);
+                ((FrmMylist)mTargetMyList).Invoke(((FrmMylist)mTargetMyList).updateUserList, changed);
             }
         }
 
@@ -2180,16 +2179,16 @@ namespace GALSATOR.ET.UM.UM001.Data
                     {
                         if (_ChatRoomTarget.ContainsKey(chatRoomData.chatRoom_Id))
                         {
-                            ((FrmTalk)(object)_ChatRoomTarget[chatRoomData.chatRoom_Id]).Invoke(((FrmTalk)(object)_ChatRoomTarget[chatRoomData.chatRoom_Id]).updateUserList, msg.psList);
+                            ((FrmTalk)_ChatRoomTarget[chatRoomData.chatRoom_Id]).Invoke(((FrmTalk)_ChatRoomTarget[chatRoomData.chatRoom_Id]).updateUserList, msg.psList);
                         }
                     }
                     if (mTargetOrganic != null)
                     {
-                        ((FrmOrganic)(object)mTargetOrganic).Invoke(((FrmOrganic)(object)mTargetOrganic).updateUserList, msg.psList);
+                        ((FrmOrganic)mTargetOrganic).Invoke(((FrmOrganic)mTargetOrganic).updateUserList, msg.psList);
                     }
                     if (mTargetMyList != null)
                     {
-                        ((FrmMylist)(object)mTargetMyList).Invoke(((FrmMylist)(object)mTargetMyList).updateUserList, msg.psList);
+                        ((FrmMylist)mTargetMyList).Invoke(((FrmMylist)mTargetMyList).updateUserList, msg.psList);
                     }
                 }
                 catch (Exception e)
@@ -2251,7 +2250,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                 int presence = 8;//away
                 if (((uint)Environment.TickCount - GetLastInputTime()) / 1000 > limitIdleTime)
                 {
-                    if ((FrmMain)(object)mTargetMain != null && ((FrmMain)(object)mTargetMain)._Presence == 1 && !((FrmMain)(object)mTargetMain)._away)
+                    if ((FrmMain)mTargetMain != null && ((FrmMain)mTargetMain)._Presence == 1 && !((FrmMain)mTargetMain)._away)
                     {
                         setMyPresence(presence);
                         presenceUpdateRequest(presence);
@@ -2259,9 +2258,9 @@ namespace GALSATOR.ET.UM.UM001.Data
                 }
                 else
                 {
-                    if ((FrmMain)(object)mTargetMain != null && ((FrmMain)(object)mTargetMain)._away)
+                    if ((FrmMain)mTargetMain != null && ((FrmMain)mTargetMain)._away)
                     {
-                        setMyPresence(((FrmMain)(object)mTargetMain)._Presence);
+                        setMyPresence(((FrmMain)mTargetMain)._Presence);
                         presenceUpdateRequest(1);
                     }
                 }
@@ -2286,7 +2285,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                     OrganizationData organizationData = getOrgUserData(userProfile.data.userName);
                     userProfile.data.online = organizationData.online;
                     userProfile.data.presence = organizationData.presence;
-                    if (mTargetMain != null && ((FrmMain)(object)mTargetMain)._LoginUserID == userProfile.data.userName)
+                    if (mTargetMain != null && ((FrmMain)mTargetMain)._LoginUserID == userProfile.data.userName)
                     {
                         if (myObjInfo != null)
                         {
@@ -2325,9 +2324,9 @@ namespace GALSATOR.ET.UM.UM001.Data
                 string _RoomId = null;
                 foreach (KeyValuePair<string, Form> pair in _ChatRoomTarget)
                 {
-                    if (((FrmTalk)(object)pair.Value).txInput.Focused)
+                    if (((FrmTalk)pair.Value).txInput.Focused)
                     {
-                        _RoomId = ((FrmTalk)(object)pair.Value)._RoomID;
+                        _RoomId = ((FrmTalk)pair.Value)._RoomID;
                     }
                 }
                 MsgS2CChatRoomList chatRoomList = new MsgS2CChatRoomList(response, userName, _organizationManager, _chatRoomDataManager);
@@ -2335,14 +2334,14 @@ namespace GALSATOR.ET.UM.UM001.Data
                 {
                     if (mTargetComm != null)
                     {
-                        ((FrmComm)(object)mTargetComm).resultChatRoomList(_chatRoomDataManager.getChatRoomDataList());
+                        ((FrmComm)mTargetComm).resultChatRoomList(_chatRoomDataManager.getChatRoomDataList());
                     }
 
                     if (_RoomId != null)
                     {
                         if (_ChatRoomTarget.ContainsKey(_RoomId))
                         {
-                            ((FrmTalk)(object)_ChatRoomTarget[_RoomId]).setFocusTxinput();
+                            ((FrmTalk)_ChatRoomTarget[_RoomId]).setFocusTxinput();
                         }
                     }
                 }
@@ -2446,9 +2445,9 @@ namespace GALSATOR.ET.UM.UM001.Data
 
         private void makeSendOrganization()
         {
-            string url = UtilCore.getServerUrl() + "/channel/ifm/orgList?ud=" + organizationData;
-            int tt = _organizationManager.getOrgUserCount();
-            if (tt < 10000)
+            string url = UtilCore.getServerUrl() + "/channel/ifm/orgList?ud=" + organizationUpdateDate;
+            int orgUserCount = _organizationManager.getOrgUserCount();
+            if (orgUserCount < 10000)
             {
                 url = UtilCore.getServerUrl() + "/channel/ifm/orgList?ud=";
             }
@@ -2466,7 +2465,7 @@ namespace GALSATOR.ET.UM.UM001.Data
                 orgList.process();
                 if (mTargetOrganic != null)
                 {
-                    ((FrmOrganic)(object)mTargetOrganic).initOrgData();
+                    ((FrmOrganic)mTargetOrganic).initOrgData();
                 }
             }
 
@@ -2488,8 +2487,8 @@ namespace GALSATOR.ET.UM.UM001.Data
             }
             else
             {
-                MsgS2CGroupList e = new MsgS2CGroupList(response, _myListManager);
-                e.processHttp();
+                MsgS2CGroupList groupList = new MsgS2CGroupList(response, _myListManager);
+                groupList.processHttp();
             }
         }
 
@@ -2505,8 +2504,8 @@ namespace GALSATOR.ET.UM.UM001.Data
             }
             else
             {
-                MsgS2CGroupUserList e = new MsgS2CGroupUserList(response, _myListManager);
-                e.processHttp();
+                MsgS2CGroupUserList groupUserList = new MsgS2CGroupUserList(response, _myListManager);
+                groupUserList.processHttp();
             }
         }
     }

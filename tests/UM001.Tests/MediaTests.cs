@@ -14,7 +14,7 @@ using Xunit;
 namespace UM001.Tests
 {
     /// <summary>
-    /// Voice, file and forward (job 9). The file dialogs can't be driven: the tests call the window's code
+    /// Voice, file and forward. The file dialogs can't be driven: the tests call the window's code
     /// below them (attachFile(path), downloadTo(msg, path)).
     /// </summary>
     public class MediaTests : IClassFixture<StandIn>
@@ -98,7 +98,7 @@ namespace UM001.Tests
                 Thread.Sleep(1100);
                 lee.Call("KmxStopRecording");
                 int md = (int)lee.WaitEvent(36)["data"]["md"];
-                Forward(talk, WaitRow(talk, m => m.from == "leesy" && m.duration == md));  // the room is open now: resultUnderplantChatRoom
+                Forward(talk, WaitRow(talk, m => m.from == "leesy" && m.duration == md));  // the room is open now: resultExistingChatRoom
                 string smi = (string)park.WaitEvent(34, j => (string)j["data"]["ci"] == (string)text["ci"])["data"]["smi"];
                 Assert.Equal(md, (int)park.WaitEvent(35, j => (string)j["data"]["smi"] == smi)["data"]["md"]);
                 WaitRow(room, m => m.smi == smi && m.duration == md);
