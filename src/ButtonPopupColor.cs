@@ -35,9 +35,9 @@ namespace GALSATOR.ET.UM.UM001
 
         protected override void OnPaint(PaintEventArgs pevent)
         {
-            // Inflating by zero returns a copy of the full client rectangle. No pixel is held
-            // back, because this button has no frame.
-            Rectangle drawRect = Rectangle.Inflate(this.ClientRectangle, 0, 0);
+            // The full client rectangle is filled. No pixel is held back, because this button has
+            // no frame.
+            Rectangle drawRect = this.ClientRectangle;
             using SolidBrush backFill = new SolidBrush(this.BackColor);
             pevent.Graphics.FillRectangle(backFill, drawRect);
      

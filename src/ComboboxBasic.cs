@@ -61,8 +61,8 @@ namespace GALSATOR.ET.UM.UM001
 
             // V-shaped arrow with its tip 8 pixels from the right edge; for a 100 by 21 box the
             // points are (87,9), (92,14) and (97,9).
-            Point[] arrays = { new Point(ClientRectangle.Width - 13, 9), new Point(ClientRectangle.Width - 8, ClientRectangle.Height - 7), new Point(ClientRectangle.Width - 3, 9) };
-            e.Graphics.DrawLines(penBorder, arrays);
+            Point[] arrowPoints = { new Point(ClientRectangle.Width - 13, 9), new Point(ClientRectangle.Width - 8, ClientRectangle.Height - 7), new Point(ClientRectangle.Width - 3, 9) };
+            e.Graphics.DrawLines(penBorder, arrowPoints);
 
             if (SelectedIndex != -1)
             {
@@ -78,7 +78,7 @@ namespace GALSATOR.ET.UM.UM001
                 return;
 
             string itemText = GetItemText(this.Items[e.Index]);
-            Rectangle rect = new Rectangle(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height);
+            Rectangle rect = e.Bounds;
 
             // Items are highlighted by matching their text to the selection's text, not by index,
             // so every item whose text equals the selected one is filled.

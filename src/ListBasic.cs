@@ -37,7 +37,6 @@ namespace GALSATOR.ET.UM.UM001
         protected override void OnDrawSubItem(DrawListViewSubItemEventArgs e)
         {
             Rectangle rowBounds = e.Bounds;
-            Rectangle rectangle = new Rectangle(rowBounds.Left, rowBounds.Top, rowBounds.Width, rowBounds.Height);
 
             if (e.Item.Selected)
             {
@@ -48,7 +47,7 @@ namespace GALSATOR.ET.UM.UM001
                 e.Graphics.FillRectangle(selBrush, sel);
             }
 
-            TextRenderer.DrawText(e.Graphics, e.SubItem.Text, this.Font, rectangle, SystemColors.WindowText, TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter | TextFormatFlags.WordEllipsis);
+            TextRenderer.DrawText(e.Graphics, e.SubItem.Text, this.Font, rowBounds, SystemColors.WindowText, TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter | TextFormatFlags.WordEllipsis);
             using Pen mypen = new Pen(Color.FromArgb(207, 207, 207), 1);
             // The separator is drawn on the last pixel row inside the bounds, so it is not painted
             // over by the next row.

@@ -42,7 +42,6 @@ namespace GALSATOR.ET.UM.UM001
         protected override void OnDrawSubItem(DrawListViewSubItemEventArgs e)
         {
             Rectangle rowBounds = e.Bounds;
-            Rectangle rectangle = new Rectangle(rowBounds.Left, rowBounds.Top, rowBounds.Width, rowBounds.Height);
 
             if (e.Item.Selected)
             {
@@ -51,7 +50,7 @@ namespace GALSATOR.ET.UM.UM001
                 e.Graphics.FillRectangle(selBrush, sel);
             }
 
-            TextRenderer.DrawText(e.Graphics, e.SubItem.Text, this.Font, rectangle, SystemColors.WindowText, TextFormatFlags.HorizontalCenter | TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter | TextFormatFlags.WordEllipsis);
+            TextRenderer.DrawText(e.Graphics, e.SubItem.Text, this.Font, rowBounds, SystemColors.WindowText, TextFormatFlags.HorizontalCenter | TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter | TextFormatFlags.WordEllipsis);
 
             using Pen mypen = new Pen(Color.FromArgb(236, 236, 236), 1);
             e.Graphics.DrawRectangle(mypen, e.Bounds);
@@ -62,16 +61,15 @@ namespace GALSATOR.ET.UM.UM001
             // The width and height are reduced by one because DrawRectangle draws one pixel past
             // the given size, so the right and bottom edges would otherwise fall outside the
             // header cell.
-            Rectangle rowBounds = new Rectangle(e.Bounds.X, e.Bounds.Y, e.Bounds.Width - 1, e.Bounds.Height - 1);
+            Rectangle headerBounds = new Rectangle(e.Bounds.X, e.Bounds.Y, e.Bounds.Width - 1, e.Bounds.Height - 1);
             using Pen pen = new Pen(Color.FromArgb(207, 207, 207), 1);
             using SolidBrush headerBrush = new SolidBrush(Color.FromArgb(242, 242, 242));
-            e.Graphics.FillRectangle(headerBrush, rowBounds);
-            e.Graphics.DrawRectangle(pen, rowBounds);
+            e.Graphics.FillRectangle(headerBrush, headerBounds);
+            e.Graphics.DrawRectangle(pen, headerBounds);
             
             Rectangle bounds = e.Bounds;
-            Rectangle rectangle = new Rectangle(bounds.Left, bounds.Top, bounds.Width, bounds.Height);
 
-            TextRenderer.DrawText(e.Graphics, e.Header.Text, this.Font, rectangle, SystemColors.WindowText, TextFormatFlags.HorizontalCenter | TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter | TextFormatFlags.WordEllipsis);
+            TextRenderer.DrawText(e.Graphics, e.Header.Text, this.Font, bounds, SystemColors.WindowText, TextFormatFlags.HorizontalCenter | TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter | TextFormatFlags.WordEllipsis);
 
             // The filter icon is 6x6 pixels, placed 10 pixels in from the right edge. Its vertical
             // offset comes from the height alone, so it assumes the header starts at the top (Y =

@@ -8,10 +8,10 @@ namespace GALSATOR.ET.UM.UM001
     public static class PopupBox
     {
         /// <summary>
-        /// Holds the single modeless-style progress message shown by Show(description, form2,
+        /// Holds the single modeless-style progress message shown by Show(description, owner,
         /// mode); null means none is open, and setText and delete do nothing then.
         /// </summary>
-        private static FrmMessage form1;
+        private static FrmMessage openMessage;
 
         public static void Show(string title, string description)
         {
@@ -26,18 +26,18 @@ namespace GALSATOR.ET.UM.UM001
         /// Only one such message at a time: a call while one is open is ignored. ShowDialog blocks,
         /// so setText and delete must come from other code running while it is open.
         /// </summary>
-        public static void Show(string description, Form form2, string mode)
+        public static void Show(string description, Form owner, string mode)
         {
-            if (form1 == null)
+            if (openMessage == null)
             {
                 using (FrmMessage msgfrm = new FrmMessage("", description, mode))
                 {
-                    form1 = msgfrm;
-                    form1.frm = form2;
-                    form1.ShowDialog(form2);
-                    if (form1 == msgfrm)// 사용자가 직접 닫음
+                    openMessage = msgfrm;
+                    openMessage.frm = owner;
+                    openMessage.ShowDialog(owner);
+                    if (openMessage == msgfrm)// 사용자가 직접 닫음
                     {
-                        form1 = null;
+                        openMessage = null;
                     }
                 }
             }
@@ -45,22 +45,22 @@ namespace GALSATOR.ET.UM.UM001
 
         public static void setText(string text)
         {
-            if (form1 != null)
+            if (openMessage != null)
             {
-                form1.setTextContents(text);
+                openMessage.setTextContents(text);
             }
         }
 
         /// <summary>
-        /// Clearing form1 after Close lets the next Show open a new message; Show disposes the
+        /// Clearing openMessage after Close lets the next Show open a new message; Show disposes the
         /// form once its dialog returns.
         /// </summary>
         public static void delete()
         {
-            if (form1 != null)
+            if (openMessage != null)
             {
-                form1.Close();
-                form1 = null;
+                openMessage.Close();
+                openMessage = null;
             }
         }
         public static void Show(string description)

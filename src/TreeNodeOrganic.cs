@@ -77,7 +77,7 @@ namespace GALSATOR.ET.UM.UM001
         public long key;
 
 
-        public bool isExpened = false, isLastNode = false;
+        public bool isExpanded = false, isLastNode = false;
         public bool isDraw = true;
         public bool isContents = false;
         public bool isLastDraw = false;

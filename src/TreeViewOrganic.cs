@@ -88,8 +88,8 @@ namespace GALSATOR.ET.UM.UM001
             TreeNodeOrganic node = (TreeNodeOrganic)e.Node;
 
             float[] dashValues = { 1, 1 };
-            using Pen blackPen = new Pen(Color.FromArgb(200, 200, 200), 1);
-            blackPen.DashPattern = dashValues;
+            using Pen guidePen = new Pen(Color.FromArgb(200, 200, 200), 1);
+            guidePen.DashPattern = dashValues;
 
             if (node.nodeType == 1)
             {
@@ -116,7 +116,7 @@ namespace GALSATOR.ET.UM.UM001
                 }
 
                 Rectangle noderect = e.Node.Bounds;
-                Point signal = new Point(noderect.Location.X - 18, noderect.Location.Y + 22);
+                Point expanderPoint = new Point(noderect.Location.X - 18, noderect.Location.Y + 22);
                 Image img = null;
 
                 // The icon is drawn only for nodes with children, so leaf user rows get none.
@@ -133,7 +133,7 @@ namespace GALSATOR.ET.UM.UM001
 
                 if (e.Node.IsExpanded || !(e.Node.Nodes.Count < 1))
                 {
-                    e.Graphics.DrawImage(img, signal);
+                    e.Graphics.DrawImage(img, expanderPoint);
                 }
 
                 // The default picture is drawn uncropped on this first pass. On later draws
@@ -175,23 +175,23 @@ namespace GALSATOR.ET.UM.UM001
                 {
                     for (int i = 0; i < e.Node.Level - 1; i++)
                     {
-                        e.Graphics.DrawLine(blackPen, new Point(noderect.Location.X + i * 20 - margin, noderect.Location.Y), new Point(noderect.Location.X + i * 20 - margin, noderect.Location.Y + 60));
+                        e.Graphics.DrawLine(guidePen, new Point(noderect.Location.X + i * 20 - margin, noderect.Location.Y), new Point(noderect.Location.X + i * 20 - margin, noderect.Location.Y + 60));
                     }
 
                     if (e.Node.Level > 1)
                     { 
-                        e.Graphics.DrawLine(blackPen, new Point(noderect.Location.X + (e.Node.Level - 1) * 20 - margin, noderect.Location.Y), new Point(noderect.Location.X + (e.Node.Level - 1) * 20 - margin, noderect.Location.Y + 30));
+                        e.Graphics.DrawLine(guidePen, new Point(noderect.Location.X + (e.Node.Level - 1) * 20 - margin, noderect.Location.Y), new Point(noderect.Location.X + (e.Node.Level - 1) * 20 - margin, noderect.Location.Y + 30));
                     }
                 }
                 else
                 {
                     for (int i = 0; i < e.Node.Level; i++)
                     {
-                        e.Graphics.DrawLine(blackPen, new Point(noderect.Location.X + i * 20 - margin, noderect.Location.Y), new Point(noderect.Location.X + i * 20 - margin, noderect.Location.Y + 60));
+                        e.Graphics.DrawLine(guidePen, new Point(noderect.Location.X + i * 20 - margin, noderect.Location.Y), new Point(noderect.Location.X + i * 20 - margin, noderect.Location.Y + 60));
                     }
                 }
                 //선..
-                e.Graphics.DrawLine(blackPen, new Point(noderect.Location.X + (e.Node.Level - 1) * 20 - margin, noderect.Location.Y + 30), new Point(noderect.Location.X + (e.Node.Level - 1) * 20  - lastMargin, noderect.Location.Y + 30));
+                e.Graphics.DrawLine(guidePen, new Point(noderect.Location.X + (e.Node.Level - 1) * 20 - margin, noderect.Location.Y + 30), new Point(noderect.Location.X + (e.Node.Level - 1) * 20  - lastMargin, noderect.Location.Y + 30));
             
             //여기까지 사용자
             }else
@@ -217,7 +217,7 @@ namespace GALSATOR.ET.UM.UM001
                 }
 
                 Rectangle noderect = e.Node.Bounds;
-                Point signal = new Point(noderect.Location.X - 18, noderect.Location.Y + 6);
+                Point expanderPoint = new Point(noderect.Location.X - 18, noderect.Location.Y + 6);
                 Image img = null;
                 if (e.Node.IsExpanded) img = imgMinus;
                 else img = imgPlus;
@@ -228,7 +228,7 @@ namespace GALSATOR.ET.UM.UM001
 
                 graph.ReleaseHdc();
 
-                e.Graphics.DrawImage(img, signal);
+                e.Graphics.DrawImage(img, expanderPoint);
 
                 Font font = this.Font;
                 using SolidBrush textBrush = new SolidBrush(this.ForeColor);
@@ -237,11 +237,11 @@ namespace GALSATOR.ET.UM.UM001
                 // Group guides use a fixed 31-pixel offset. E.g. Level 1 at X 40: vertical at 9,
                 // and a stub from 9 to 22 at y+15.
                 for (int i = 0; i < e.Node.Level; i++)
-                    e.Graphics.DrawLine(blackPen, new Point(noderect.Location.X + i * 20 - 31, noderect.Location.Y), new Point(noderect.Location.X + i * 20 - 31, noderect.Location.Y + 30));
+                    e.Graphics.DrawLine(guidePen, new Point(noderect.Location.X + i * 20 - 31, noderect.Location.Y), new Point(noderect.Location.X + i * 20 - 31, noderect.Location.Y + 30));
 
 
                 if (e.Node.Level > 0)
-                    e.Graphics.DrawLine(blackPen, new Point(noderect.Location.X + (e.Node.Level - 1) * 20 - 31, noderect.Location.Y + 15), new Point(noderect.Location.X + (e.Node.Level - 1) * 20 - 18, noderect.Location.Y + 15));
+                    e.Graphics.DrawLine(guidePen, new Point(noderect.Location.X + (e.Node.Level - 1) * 20 - 31, noderect.Location.Y + 15), new Point(noderect.Location.X + (e.Node.Level - 1) * 20 - 18, noderect.Location.Y + 15));
 
             }//group node..
         }
@@ -259,20 +259,18 @@ namespace GALSATOR.ET.UM.UM001
         /// </summary>
         public Image CropToCircle(Image srcImage)
         {
-            Color Back = Color.Transparent;
-
             Image dstImage = new Bitmap(srcImage.Width, srcImage.Height, srcImage.PixelFormat);
             using (Graphics g = Graphics.FromImage(dstImage))
-            using (Brush br = new SolidBrush(Back))
+            using (Brush br = new SolidBrush(Color.Transparent))
             {
                 g.FillRectangle(br, 0, 0, dstImage.Width, dstImage.Height);
             }
 
-            System.Drawing.Drawing2D.GraphicsPath q = new System.Drawing.Drawing2D.GraphicsPath();
-            q.AddEllipse(0, 0, dstImage.Width, dstImage.Height);
+            System.Drawing.Drawing2D.GraphicsPath ellipsePath = new System.Drawing.Drawing2D.GraphicsPath();
+            ellipsePath.AddEllipse(0, 0, dstImage.Width, dstImage.Height);
             using (Graphics g = Graphics.FromImage(dstImage))
             {
-                g.SetClip(q);
+                g.SetClip(ellipsePath);
                 g.DrawImage(srcImage, 0, 0);
             }
             return dstImage;

@@ -47,7 +47,7 @@ namespace GALSATOR.ET.UM.UM001.Protocol
             message.isSaf = int.Parse(((JValue)jsonObject["data"]["saf"]).ToString());
             message.smi = ((JValue)jsonObject["data"]["smi"]).ToString();
             message.nickName = ((JValue)jsonObject["data"]["nn"]).ToString();
-            message.chatMessage = 0;//채팅메시지 
+            message.chatMessage = CoreManager.message_chat_general;//채팅메시지 
             message.chatRoomID = ((JValue)jsonObject["data"]["ci"]).ToString();
             message.chatRoomType = int.Parse(((JValue)jsonObject["data"]["crt"]).ToString());
             message.text = "음성메시지";
@@ -73,10 +73,10 @@ namespace GALSATOR.ET.UM.UM001.Protocol
                 string localTo = "";
                 for (int i = 0; i < arrayTo.Length; i++)
                 {
-                    string tmp = arrayTo[i];
-                    if (!userName.Equals(tmp))
+                    string recipient = arrayTo[i];
+                    if (!userName.Equals(recipient))
                     {
-                        localTo = localTo + tmp;
+                        localTo = localTo + recipient;
                         localTo = localTo + ",";
                     }
                 }

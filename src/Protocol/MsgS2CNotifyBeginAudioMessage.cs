@@ -47,7 +47,7 @@ namespace GALSATOR.ET.UM.UM001.Protocol
             message.isSaf = 1;
             message.smi = ((JValue)jsonObject["data"]["smi"]).ToString();
             message.nickName = ((JValue)jsonObject["data"]["nn"]).ToString();
-            message.chatMessage = 0;//채팅메시지
+            message.chatMessage = CoreManager.message_chat_general;//채팅메시지
             message.chatRoomID = ((JValue)jsonObject["data"]["ci"]).ToString();
             message.chatRoomType = int.Parse(((JValue)jsonObject["data"]["crt"]).ToString());
             message.text = "음성메시지";

@@ -7,7 +7,7 @@ namespace GALSATOR.ET.UM.UM001.Protocol
     /// Returns false on a non-zero rst; rm is read before that check so the error message stays
     /// available.
     /// </summary>
-    class MsgS2CChatRoomCheckedMessageMessageResonse
+    class MsgS2CChatRoomCheckedMessageResponse
     {
         private String msg;
 
@@ -15,7 +15,7 @@ namespace GALSATOR.ET.UM.UM001.Protocol
         public string rm;
         public int rst;
 
-        public MsgS2CChatRoomCheckedMessageMessageResonse(String msg)
+        public MsgS2CChatRoomCheckedMessageResponse(String msg)
         {
             this.msg = msg;
         }
