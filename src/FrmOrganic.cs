@@ -227,7 +227,7 @@ namespace GALSATOR.ET.UM.UM001
 
         private void mnuGroup_Click(object sender, EventArgs e)
         {
-            core.groupUserUpdateRequest(((long)((ToolStripItem)sender).Tag).ToString(), menuNode.data.userName, "", "", 0);
+            core.groupUserUpdateRequest(((ToolStripItem)sender).Tag.ToString(), menuNode.data.userName, "", "", 0);
         }
 
         // 부서 전체(하위 부서 포함, 나 제외)와 대화

@@ -91,12 +91,12 @@ namespace GALSATOR.ET.UM.UM001
             OrganizationData state = new OrganizationData();
             state.presence = data.presence;
             state.online = data.online;
-            int presence = state.getPresence();
+            int status = state.getPresence();
 
             lblName.Text = data.nickName + " " + data.rank;
             lblDept.Text = data.deptName + (string.IsNullOrEmpty(data.rooName) ? "" : " " + data.rooName);
-            picStatus.Image = UtilConst.StatusImage[presence];
-            lblStatus.Text = StatusText[presence];
+            picStatus.Image = UtilConst.StatusImage[status];
+            lblStatus.Text = StatusText[status];
             lblStatusMsg.Text = data.statusMsg;
             lblPhone.Text = "전화번호 : " + data.phoneNum + "\n회사 전화 : " + data.corpPhone + "\n회사 휴대폰 : " + data.corpMobile;
         }

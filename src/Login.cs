@@ -89,7 +89,7 @@ namespace GALSATOR.ET.UM.UM001
                 BeginInvoke(new Action<int>(loginResult), kmxErrorCode);
                 return;
             }
-            if (kmxErrorCode != 0)
+            if (kmxErrorCode != (int)CoreManager.KmxErrorCode.KmxErrorNone)
             {
                 lblStatus.ForeColor = Color.FromArgb(200, 40, 40);
                 lblStatus.Text = "로그인에 실패했습니다. 아이디와 비밀번호를 확인하세요. (코드 " + kmxErrorCode + ")";

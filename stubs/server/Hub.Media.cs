@@ -21,7 +21,7 @@ public partial class Hub
         return Rooms[id];
     }
 
-    string MediaRl(Msg m) => string.Join(",", Rooms[m.RoomId].Members.Where(u => u != m.From));
+    string RecipientList(Msg m) => string.Join(",", Rooms[m.RoomId].Members.Where(u => u != m.From));
 
     Msg NewAudio(Session s, Room room, string mi)
     {
@@ -38,7 +38,7 @@ public partial class Hub
     JsonObject AudioBeginJson(Msg m) => new()
     {
         ["data"] = new JsonObject { ["ci"] = m.RoomId, ["crt"] = Rooms[m.RoomId].Type, ["fr"] = m.From, ["mi"] = m.Mi, ["nn"] = Nick(m.From),
-            ["pc"] = Rooms[m.RoomId].Members.Count, ["rl"] = MediaRl(m), ["saf"] = 0, ["smi"] = m.Smi, ["ts"] = m.Ts },
+            ["pc"] = Rooms[m.RoomId].Members.Count, ["rl"] = RecipientList(m), ["saf"] = 0, ["smi"] = m.Smi, ["ts"] = m.Ts },
         ["type"] = "S2CAudioBegin"
     };
 
@@ -50,7 +50,7 @@ public partial class Hub
     public JsonObject AudioSafJson(Msg m, string forUser) => new()
     {
         ["data"] = new JsonObject { ["ci"] = m.RoomId, ["crt"] = Rooms[m.RoomId].Type, ["fr"] = m.From, ["nn"] = Nick(m.From), ["mi"] = m.Mi,
-            ["smi"] = m.Smi, ["ts"] = m.Ts, ["pc"] = Rooms[m.RoomId].Members.Count, ["rl"] = MediaRl(m), ["md"] = m.Duration,
+            ["smi"] = m.Smi, ["ts"] = m.Ts, ["pc"] = Rooms[m.RoomId].Members.Count, ["rl"] = RecipientList(m), ["md"] = m.Duration,
             ["ur"] = m.Unread.Count, ["ry"] = m.Unread.Contains(forUser) ? 0 : 1 }
     };
 
@@ -78,7 +78,7 @@ public partial class Hub
         var m = NewAudio(s, room, (string)a[1]);
         Msgs.Add(m);    // stored now: a recipient whose window is open reads it on 34 (CheckMessage needs it)
         recordings[s] = new Recording { M = m, Start = DateTime.UtcNow, Heard = m.To.SelectMany(SessionsOf).ToList() };
-        s.Event(33, Ok(new JsonObject { ["ci"] = room.Id, ["crt"] = room.Type, ["fl"] = m.Smi + ".amr", ["mi"] = m.Mi, ["rl"] = MediaRl(m), ["smi"] = m.Smi, ["ts"] = m.Ts }));
+        s.Event(33, Ok(new JsonObject { ["ci"] = room.Id, ["crt"] = room.Type, ["fl"] = m.Smi + ".amr", ["mi"] = m.Mi, ["rl"] = RecipientList(m), ["smi"] = m.Smi, ["ts"] = m.Ts }));
         foreach (var r in recordings[s].Heard) r.Event(34, AudioBeginJson(m));
     }
 

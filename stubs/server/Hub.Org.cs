@@ -12,8 +12,8 @@ public partial class Hub
 
     (int ps, int ol) PresenceOf(string user)
     {
-        var t = presenceOrder.LastOrDefault(x => x.User == user && x.LoggedIn);
-        return t == null ? (0, 0) : (t.Presence, 1);
+        var last = presenceOrder.LastOrDefault(x => x.User == user && x.LoggedIn);
+        return last == null ? (0, 0) : (last.Presence, 1);
     }
 
     JsonObject PresenceJson(string user, string key = "unm")
@@ -94,7 +94,7 @@ public partial class Hub
     */
     JsonObject ProfileJson(string userName)
     {
-        var u = U(userName);
+        var u = FindUser(userName);
         if (u == null) return Fail(1, "사용자 정보가 없습니다.");
         var o = Seed.orgs.FirstOrDefault(x => x.userName == userName && x.mammYn == 1);
         var (ps, ol) = PresenceOf(userName);
@@ -131,7 +131,7 @@ public partial class Hub
             s.Event(21, Fail(1, "소속 부서가 아닙니다."), 1);
             return;
         }
-        var u = U(s.User);
+        var u = FindUser(s.User);
         u.statusMsg = sm;
         u.autoReply = ar;
         foreach (var o in mine)

@@ -83,8 +83,8 @@ public partial class Hub
     public static long Now() => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
     public static string Stamp() => DateTime.Now.ToString("yyyyMMddHHmmssfff");
     public string NewId() => Interlocked.Increment(ref lastId).ToString();
-    public User U(string userName) => Seed.users.FirstOrDefault(u => u.userName == userName);
-    public string Nick(string userName) => U(userName)?.nickName ?? userName;
+    public User FindUser(string userName) => Seed.users.FirstOrDefault(u => u.userName == userName);
+    public string Nick(string userName) => FindUser(userName)?.nickName ?? userName;
     public IEnumerable<Session> SessionsOf(string user) => Sessions.Where(s => s.LoggedIn && s.User == user).ToList();
 
     public void ToUser(string user, int evt, JsonNode data, Session except = null)
@@ -162,7 +162,7 @@ public partial class Hub
     public void KmxLogInServerUM(Session s, JsonArray a)
     {
         string id = (string)a[0], password = (string)a[1];
-        var user = U(id);
+        var user = FindUser(id);
         if (user == null || user.password != password || user.accountStatus != 0)
         {
             s.Line("LOGIN 5");

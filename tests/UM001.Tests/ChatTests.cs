@@ -90,20 +90,20 @@ namespace UM001.Tests
             return F<Dictionary<string, string>>(t, "_state").Values.Last();
         });
 
-        static void X(string args) => Process.Start("xdotool", args).WaitForExit();
+        static void Xdotool(string args) => Process.Start("xdotool", args).WaitForExit();
 
         // X focus to f: GetForegroundWindow is then f (none set: the form under the pointer).
         static void Front(Form f)
         {
             IntPtr h = Ui.Run(() => f.Handle);
-            X("windowfocus " + h);
+            Xdotool("windowfocus " + h);
             Wait.Until(() => CoreManager.GetForegroundWindow() == h);
         }
 
         // Back to xvfb's start (focus follows the pointer, mid-screen).
         public void Dispose()
         {
-            X("windowfocus 1 mousemove 640 512");
+            Xdotool("windowfocus 1 mousemove 640 512");
             Ui.Run(() => Application.OpenForms.OfType<FrmTalk>().ToList().ForEach(t => t.Close()));
         }
 
@@ -157,7 +157,7 @@ namespace UM001.Tests
                 Assert.Equal("전송 실패", Ui.Run(() =>
                 {
                     Type(t, "아직 계세요?");// its real answer waits behind this call on the UI thread
-                    Call(Client.Core, "uMThread", 10, (CoreManager.KmxErrorCode)1, refused, refused.Length);
+                    Call(Client.Core, "uMThread", (int)CoreManager.KmxEventStatus.KmxEvent_TextMessageResponse, (CoreManager.KmxErrorCode)1, refused, refused.Length);
                     return F<Dictionary<string, string>>(t, "_state").Values.Last();
                 }));
                 Wait.Until(() => Row(t._RoomID) != null);// the room list's refresh after that answer
@@ -258,7 +258,7 @@ namespace UM001.Tests
 
                 Front(t);// brought in front and clicked: read
                 var b = Ui.Run(() => t.Bounds);
-                X("mousemove " + (b.X + b.Width / 2) + " " + (b.Y + b.Height / 2) + " click 1");
+                Xdotool("mousemove " + (b.X + b.Width / 2) + " " + (b.Y + b.Height / 2) + " click 1");
                 Wait.Until(() => choi.Events(53).Count == 2 && Count() == total && Row(ci)[3] == "");
 
                 string smi = Say(choi, ci, "넷");// in front: read at once, not counted

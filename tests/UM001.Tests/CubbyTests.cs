@@ -47,7 +47,7 @@ namespace UM001.Tests
             }
         }
 
-        static readonly IntPtr X = XOpenDisplay(IntPtr.Zero);
+        static readonly IntPtr display = XOpenDisplay(IntPtr.Zero);
         [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
         [DllImport("libX11.so.6")] static extern int XSetInputFocus(IntPtr d, IntPtr w, int revertTo, IntPtr time);
         [DllImport("libX11.so.6")] static extern int XSync(IntPtr d, bool discard);
@@ -58,8 +58,8 @@ namespace UM001.Tests
         static bool Flashing(Form form)
         {
             IntPtr root, parent, kids, hints;
-            XQueryTree(X, Ui.Run(() => form.Handle), out root, out parent, out kids, out int n);
-            return (hints = XGetWMHints(X, parent)) != IntPtr.Zero && (Marshal.ReadInt64(hints) & 256) != 0;
+            XQueryTree(display, Ui.Run(() => form.Handle), out root, out parent, out kids, out int n);
+            return (hints = XGetWMHints(display, parent)) != IntPtr.Zero && (Marshal.ReadInt64(hints) & 256) != 0;
         }
 
         [Fact]
@@ -111,8 +111,8 @@ namespace UM001.Tests
         public void NoticePostedLiveArrivesCountedAndFlashesTheMainWindow()
         {
             FrmCubby box = Box("parkjh", "park1234", 0);
-            XSetInputFocus(X, IntPtr.Zero, 0, IntPtr.Zero);   // the user works in another program: no window of ours has the focus
-            XSync(X, false);
+            XSetInputFocus(display, IntPtr.Zero, 0, IntPtr.Zero);   // the user works in another program: no window of ours has the focus
+            XSync(display, false);
             Notice("parkjh", "수술실 공조 점검");
             Shows(box, "정우진|수술실 공조 점검||안읽음");
             Wait.Until(() => BoxTab() == "보관함 (1)");

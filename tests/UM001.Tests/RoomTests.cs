@@ -119,7 +119,7 @@ namespace UM001.Tests
                 FrmTalk talk = Open(lee, "kimmj", 2);
                 string ci = talk._RoomID;
                 Ui.Run(() => Client.Field<Button>(talk, "btnCall").PerformClick());
-                Assert.Equal(777, (int)lee.WaitEvent(44, j => (string)j["data"]["ci"] == ci)["data"]["mt"]);
+                Assert.Equal(MessageInfo.TYPE_CALL_MESSAGE, (int)lee.WaitEvent(44, j => (string)j["data"]["ci"] == ci)["data"]["mt"]);
                 Wait.Until(() => Messages(talk).Any(m => m.messageType == MessageInfo.TYPE_CALL_MESSAGE && m.from == "kimmj" && m.smi != null));
 
                 // no sound device under Xvfb: playCall must not break the incoming call
